@@ -28,5 +28,10 @@ namespace Selnodor.TangoDropBox
             this.oldName = oldName;
             this.newName = newName;
         }
+
+        public AccountNameChangedEventArgs(string name)
+        {
+            this.newName = name;
+        }
     }
 }
