@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+// The program's forms share static state (edition, ad loader, accepted certificates): one test at
+// a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Selnodor.TangoDropBox.Tests
+{
+	/// <summary>
+	/// What the tests need around the program: its data folder, its private parts, and answers
+	/// to the modal dialogs it opens.
+	/// </summary>
+	static class ProgramHelpers
+	{
+		public static string DataFile(string name)
+		{
+			return Path.Combine(Application.LocalUserAppDataPath, name);
+		}
+
+		/// <summary>Removes the files the program keeps between runs, for a first start.</summary>
+		public static void CleanData()
+		{
+			foreach(string name in new string[] { "Accounts.xml", "DropBoxCache.xml", "Preferences.xml" })
+				File.Delete(DataFile(name));
+		}
+
+		public static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+		}
+
+		/// <summary>Runs a private method of the program, as the event it handles would.</summary>
+		public static object Call(object owner, string name, params object[] args)
+		{
+			try
+			{
+				return owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(owner, args);
+			}
+			catch(TargetInvocationException e)
+			{
+				throw e.InnerException;
+			}
+		}
+
+		/// <summary>
+		/// Runs action; each modal dialog that opens meanwhile is passed to answer, which may fill
+		/// it in and returns the button pressed. Returns the dialogs, in the order they opened.
+		/// </summary>
+		public static List<Form> AnswerDialogs(Action action, Func<Form, DialogResult> answer)
+		{
+			List<Form> seen = new List<Form>();
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach(Form form in new List<Form>(EnumerateOpenForms()))
+				{
+					if(form.Modal && form.Visible && !seen.Contains(form))
+					{
+						seen.Add(form);
+						form.DialogResult = answer(form);
+					}
+				}
+			};
+			timer.Start();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				timer.Stop();
+				timer.Dispose();
+			}
+			return seen;
+		}
+
+		private static IEnumerable<Form> EnumerateOpenForms()
+		{
+			foreach(Form form in Application.OpenForms)
+				yield return form;
+		}
+
+		/// <summary>Pumps the message queue until condition holds or the seconds pass.</summary>
+		public static bool WaitFor(Func<bool> condition, int seconds)
+		{
+			DateTime end = DateTime.Now.AddSeconds(seconds);
+			while(!condition())
+			{
+				if(DateTime.Now > end)
+					return false;
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
+			}
+			return true;
+		}
+	}
+}
