@@ -29,6 +29,17 @@ namespace Selnodor.TangoDropBox.Tests
 				File.Delete(DataFile(name));
 		}
 
+		/// <summary>Starts the program on clean data as Main does, in the standard edition.</summary>
+		public static TangoNotifyForm StartProgram()
+		{
+			CleanData();
+			Registrar.IsPro = false;
+			TangoNotifyForm main = new TangoNotifyForm();
+			// Show raises Load, as Application.Run in Main does.
+			main.Show();
+			return main;
+		}
+
 		public static T Field<T>(object owner, string name)
 		{
 			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
