@@ -252,7 +252,20 @@ namespace Rebex.Net
 					e.Accept = parameters.CertificateVerifier.Verify(new TlsSocket(client), parameters.CommonName, chain) == TlsCertificateAcceptance.Accept;
 				};
 			}
-			Run(delegate { client.Connect(); }, FtpExceptionStatus.ConnectFailure);
+			Run(delegate
+			{
+				try
+				{
+					client.Connect();
+				}
+				catch(FluentFTP.Exceptions.FtpCommandException e)
+				{
+					// Without credentials FluentFTP still asks for the working folder at the end;
+					// a server that wants the login first answers 530, and the connection stands.
+					if(e.CompletionCode != "530" || !client.IsConnected)
+						throw;
+				}
+			}, FtpExceptionStatus.ConnectFailure);
 		}
 
 		private FtpClient NewClient(string host, int port)
@@ -316,8 +329,12 @@ namespace Rebex.Net
 
 		public long GetFileLength(string remotePath)
 		{
-			FtpReply reply = Command("SIZE " + remotePath);
-			return Int64.Parse(reply.Message.Trim());
+			// FluentFTP asks SIZE in binary mode, as servers want; -1 when the server refused it.
+			long length = -1;
+			Run(delegate { length = client.GetFileSize(remotePath, -1); }, FtpExceptionStatus.TransferFailed);
+			if(length < 0)
+				throw ReplyException(client.LastReply);
+			return length;
 		}
 
 		public void CreateDirectory(string path)
