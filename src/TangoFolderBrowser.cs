@@ -153,7 +153,7 @@ namespace Selnodor.TangoDropBox
 			try
 			{
 				ftp = new Rebex.Net.Ftp();
-				ftp.Connect(address);
+				ftp.Connect(address, Convert.ToInt32(port));
 				return true;
 			}
 			catch{

@@ -232,6 +232,8 @@ namespace Rebex.Net
 			client.Config.DataConnectionConnectTimeout = wait;
 			client.Config.DataConnectionReadTimeout = wait;
 			client.Config.DataConnectionType = Passive ? FtpDataConnectionType.PASV : FtpDataConnectionType.PORT;
+			// Paths go to the server as given, "..", the parent folder, too.
+			client.Config.SanitizeTraversal = false;
 			// Login comes with Login(); without credentials FluentFTP connects only.
 			client.Credentials = null;
 			if(parameters != null)

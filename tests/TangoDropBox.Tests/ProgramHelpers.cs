@@ -17,6 +17,17 @@ namespace Selnodor.TangoDropBox.Tests
 	/// </summary>
 	static class ProgramHelpers
 	{
+		/// <summary>The folder and port of the local FTP server the tests run against.</summary>
+		public static string ServerRoot
+		{
+			get { return Environment.GetEnvironmentVariable("TANGO_FTP_ROOT"); }
+		}
+
+		public static string ServerPort
+		{
+			get { return Environment.GetEnvironmentVariable("TANGO_FTP_PORT"); }
+		}
+
 		public static string DataFile(string name)
 		{
 			return Path.Combine(Application.LocalUserAppDataPath, name);
@@ -65,6 +76,27 @@ namespace Selnodor.TangoDropBox.Tests
 		public static List<Form> AnswerDialogs(Action action, Func<Form, DialogResult> answer)
 		{
 			List<Form> seen = new List<Form>();
+			Exception[] failure = new Exception[1];
+			Timer timer = Watch(seen, answer, failure);
+			try
+			{
+				action();
+			}
+			finally
+			{
+				timer.Dispose();
+			}
+			if(failure[0] != null)
+				throw failure[0];
+			return seen;
+		}
+
+		/// <summary>
+		/// A timer that answers each new modal dialog. While an answer runs, a timer of its own
+		/// watches for the dialogs that answer opens: a timer does not tick inside its own tick.
+		/// </summary>
+		private static Timer Watch(List<Form> seen, Func<Form, DialogResult> answer, Exception[] failure)
+		{
 			Timer timer = new Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
@@ -74,21 +106,26 @@ namespace Selnodor.TangoDropBox.Tests
 					if(form.Modal && form.Visible && !seen.Contains(form))
 					{
 						seen.Add(form);
-						form.DialogResult = answer(form);
+						Timer inner = Watch(seen, answer, failure);
+						try
+						{
+							form.DialogResult = answer(form);
+						}
+						catch(Exception e)
+						{
+							// The dialog closes, so the failure can end the test.
+							failure[0] = failure[0] ?? e;
+							form.DialogResult = DialogResult.Cancel;
+						}
+						finally
+						{
+							inner.Dispose();
+						}
 					}
 				}
 			};
 			timer.Start();
-			try
-			{
-				action();
-			}
-			finally
-			{
-				timer.Stop();
-				timer.Dispose();
-			}
-			return seen;
+			return timer;
 		}
 
 		private static IEnumerable<Form> EnumerateOpenForms()

@@ -12,7 +12,7 @@ namespace Selnodor.TangoDropBox.Tests
 	{
 		static string ServerRoot
 		{
-			get { return Environment.GetEnvironmentVariable("TANGO_FTP_ROOT"); }
+			get { return ProgramHelpers.ServerRoot; }
 		}
 
 		/// <summary>A started program whose one box has an account on the local FTP server.</summary>
@@ -22,7 +22,7 @@ namespace Selnodor.TangoDropBox.Tests
 			TangoDropBoxAccount account = new TangoDropBoxAccount();
 			account.Nickname = "Local";
 			account.Address = "127.0.0.1";
-			account.Port = "2121";
+			account.Port = ProgramHelpers.ServerPort;
 			account.Username = "tango";
 			account.Password = "dropbox";
 			account.Folder = folder;
