@@ -184,7 +184,7 @@ namespace Selnodor.TangoDropBox
 				{
 					TangoGenericErrorDialog dialog = new TangoGenericErrorDialog(this.mainForm);
 					dialog.TitleText = "Import Error";
-					dialog.Text = "There was an error importing the accounts.";
+					dialog.LabelText = "There was an error importing the accounts.";
 					dialog.ShowDialog();
 					return false;
 				}
