@@ -70,68 +70,73 @@ namespace Selnodor.TangoDropBox.Tests
 		}
 
 		/// <summary>
-		/// Runs action; each modal dialog that opens meanwhile is passed to answer, which may fill
-		/// it in and returns the button pressed. Returns the dialogs, in the order they opened.
+		/// Runs action; each modal dialog that opens meanwhile is passed to answer, on the
+		/// dialog's own thread, which may fill it in and returns the button pressed. Returns the
+		/// dialogs, in the order they opened.
 		/// </summary>
 		public static List<Form> AnswerDialogs(Action action, Func<Form, DialogResult> answer)
 		{
 			List<Form> seen = new List<Form>();
 			Exception[] failure = new Exception[1];
-			Timer timer = Watch(seen, answer, failure);
+			bool[] done = new bool[1];
+			// A thread of its own watches, as a dialog may open on another thread while this one
+			// waits, or while an answer on this one opens the next dialog.
+			System.Threading.Thread watcher = new System.Threading.Thread(delegate()
+			{
+				while(!done[0])
+				{
+					foreach(Form form in OpenForms())
+					{
+						if(form.Modal && form.Visible && form.IsHandleCreated && !seen.Contains(form))
+						{
+							seen.Add(form);
+							form.BeginInvoke(new MethodInvoker(delegate
+							{
+								try
+								{
+									form.DialogResult = answer(form);
+								}
+								catch(Exception e)
+								{
+									// The dialog closes, so the failure can end the test.
+									failure[0] = failure[0] ?? e;
+									form.DialogResult = DialogResult.Cancel;
+								}
+							}));
+						}
+					}
+					System.Threading.Thread.Sleep(50);
+				}
+			});
+			watcher.IsBackground = true;
+			watcher.Start();
 			try
 			{
 				action();
 			}
 			finally
 			{
-				timer.Dispose();
+				done[0] = true;
+				watcher.Join();
 			}
 			if(failure[0] != null)
 				throw failure[0];
 			return seen;
 		}
 
-		/// <summary>
-		/// A timer that answers each new modal dialog. While an answer runs, a timer of its own
-		/// watches for the dialogs that answer opens: a timer does not tick inside its own tick.
-		/// </summary>
-		private static Timer Watch(List<Form> seen, Func<Form, DialogResult> answer, Exception[] failure)
+		private static List<Form> OpenForms()
 		{
-			Timer timer = new Timer();
-			timer.Interval = 50;
-			timer.Tick += delegate
+			List<Form> forms = new List<Form>();
+			try
 			{
-				foreach(Form form in new List<Form>(EnumerateOpenForms()))
-				{
-					if(form.Modal && form.Visible && !seen.Contains(form))
-					{
-						seen.Add(form);
-						Timer inner = Watch(seen, answer, failure);
-						try
-						{
-							form.DialogResult = answer(form);
-						}
-						catch(Exception e)
-						{
-							// The dialog closes, so the failure can end the test.
-							failure[0] = failure[0] ?? e;
-							form.DialogResult = DialogResult.Cancel;
-						}
-						finally
-						{
-							inner.Dispose();
-						}
-					}
-				}
-			};
-			timer.Start();
-			return timer;
-		}
-
-		private static IEnumerable<Form> EnumerateOpenForms()
-		{
-			foreach(Form form in Application.OpenForms)
-				yield return form;
+				foreach(Form form in Application.OpenForms)
+					forms.Add(form);
+			}
+			catch(InvalidOperationException)
+			{
+				// The list changed while it was read; the next look sees it.
+			}
+			return forms;
 		}
 
 		/// <summary>Pumps the message queue until condition holds or the seconds pass.</summary>
