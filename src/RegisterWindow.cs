@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Selnodor.TangoDropBox
@@ -15,11 +14,7 @@ namespace Selnodor.TangoDropBox
 		{
 			TitleText = "Register Tango DropBox Pro";
 			LabelText = "Enter your serial number:";
-			Label.Height = 24;
-			serialNumberTextBox = new TextBox();
-			serialNumberTextBox.Location = new Point(96, 52);
-			serialNumberTextBox.Size = new Size(192, 20);
-			Controls.Add(serialNumberTextBox);
+			serialNumberTextBox = AddTextBox();
 		}
 
 		public string SerialNumber

@@ -27,6 +27,19 @@ namespace Selnodor.TangoDropBox
 			}
 		}
 
+		/// <summary>
+		/// Puts a text box for an answer under a one-line question.
+		/// </summary>
+		protected TextBox AddTextBox()
+		{
+			Label.Height = 24;
+			TextBox textBox = new TextBox();
+			textBox.Location = new Point(96, 52);
+			textBox.Size = new Size(192, 20);
+			Controls.Add(textBox);
+			return textBox;
+		}
+
 		private void TangoGenericDialog_Load(object sender, EventArgs e)
 		{
 			// The base Load handler has placed OK in the lower right corner by now.

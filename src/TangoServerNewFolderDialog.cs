@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Selnodor.TangoDropBox
@@ -15,11 +14,7 @@ namespace Selnodor.TangoDropBox
 		{
 			TitleText = "New Folder";
 			LabelText = "Name of the new folder:";
-			Label.Height = 24;
-			NewFolderName = new TextBox();
-			NewFolderName.Location = new Point(96, 52);
-			NewFolderName.Size = new Size(192, 20);
-			Controls.Add(NewFolderName);
+			NewFolderName = AddTextBox();
 		}
 	}
 }

@@ -39,6 +39,18 @@ namespace Selnodor.TangoDropBox.Tests
 			return null;
 		}
 
+		/// <summary>A started program with the account Home, added in the Settings view, in its box.</summary>
+		static TangoDropBox HomeInItsBox(out TangoNotifyForm main, out SettingsView settings)
+		{
+			main = ProgramHelpers.StartProgram();
+			settings = OpenSettings(main);
+			Fill(settings, "Home", "21");
+			Click(settings, "addButton");
+			TangoDropBox box = (TangoDropBox)ProgramHelpers.Field<ArrayList>(main, "_boxes")[0];
+			box.SetAccount("Home");
+			return box;
+		}
+
 		[Fact]
 		public void AddedAccountIsListedSelectedAndSaved()
 		{
@@ -83,12 +95,9 @@ namespace Selnodor.TangoDropBox.Tests
 		[Fact]
 		public void SavingAnEditedAccountRenamesItAndItsBox()
 		{
-			TangoNotifyForm main = ProgramHelpers.StartProgram();
-			SettingsView settings = OpenSettings(main);
-			Fill(settings, "Home", "21");
-			Click(settings, "addButton");
-			TangoDropBox box = (TangoDropBox)ProgramHelpers.Field<ArrayList>(main, "_boxes")[0];
-			box.SetAccount("Home");
+			TangoNotifyForm main;
+			SettingsView settings;
+			TangoDropBox box = HomeInItsBox(out main, out settings);
 			settings.ResetAll();
 
 			// A click on the account's cell loads it into the Settings view.
@@ -108,12 +117,9 @@ namespace Selnodor.TangoDropBox.Tests
 		[Fact]
 		public void DeletingAnAccountRemovesItAndClosesItsBox()
 		{
-			TangoNotifyForm main = ProgramHelpers.StartProgram();
-			SettingsView settings = OpenSettings(main);
-			Fill(settings, "Home", "21");
-			Click(settings, "addButton");
-			TangoDropBox box = (TangoDropBox)ProgramHelpers.Field<ArrayList>(main, "_boxes")[0];
-			box.SetAccount("Home");
+			TangoNotifyForm main;
+			SettingsView settings;
+			TangoDropBox box = HomeInItsBox(out main, out settings);
 
 			ProgramHelpers.Field<MenuItem>(Cell(main, "Home"), "deleteMenuItem").PerformClick();
 

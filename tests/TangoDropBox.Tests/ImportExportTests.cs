@@ -9,19 +9,6 @@ namespace Selnodor.TangoDropBox.Tests
 {
 	public class ImportExportTests
 	{
-		static TangoDropBoxAccount Account(string nickname, bool locked, string folder)
-		{
-			TangoDropBoxAccount account = new TangoDropBoxAccount();
-			account.Locked = locked;
-			account.Nickname = nickname;
-			account.Address = "127.0.0.1";
-			account.Port = ProgramHelpers.ServerPort;
-			account.Username = "tango";
-			account.Password = "dropbox";
-			account.Folder = folder;
-			return account;
-		}
-
 		static IEnumerable<Control> AllControls(Control parent)
 		{
 			foreach(Control child in parent.Controls)
@@ -45,17 +32,6 @@ namespace Selnodor.TangoDropBox.Tests
 			return DialogResult.OK;
 		}
 
-		static void Drop(TangoDropBox box, Func<Form, DialogResult> answer, List<Form> shown, params string[] paths)
-		{
-			Form picture = ProgramHelpers.Field<Form>(box, "_boxForm");
-			DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.FileDrop, paths), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-			shown.AddRange(ProgramHelpers.AnswerDialogs(delegate
-			{
-				ProgramHelpers.Call(picture, "OnDragDrop", e);
-				Assert.True(ProgramHelpers.WaitFor(delegate { return !box.Progress; }, 30));
-			}, answer));
-		}
-
 		[Fact]
 		public void ExportedAccountsImportRenamedAndLockedAndStillUpload()
 		{
@@ -66,8 +42,8 @@ namespace Selnodor.TangoDropBox.Tests
 			// Export is a Pro job: the edition is set here, no key makes it.
 			TangoNotifyForm main = ProgramHelpers.StartProgram();
 			Registrar.IsPro = true;
-			main.AccountManager.AddAccount(Account("Home", false, "/" + remote));
-			main.AccountManager.AddAccount(Account("Work", true, "/" + remote));
+			main.AccountManager.AddAccount(ProgramHelpers.ServerAccount("Home", false, "/" + remote));
+			main.AccountManager.AddAccount(ProgramHelpers.ServerAccount("Work", true, "/" + remote));
 			main.ManageAccounts();
 			TangoAccountDialog dialog = ProgramHelpers.Field<TangoAccountDialog>(main, "accountDialog");
 			dialog.LoadAccounts();
@@ -85,10 +61,9 @@ namespace Selnodor.TangoDropBox.Tests
 			Assert.DoesNotContain("tango", File.ReadAllText(file));
 
 			main = ProgramHelpers.StartProgram();
-			main.AccountManager.AddAccount(Account("Home", false, "/elsewhere"));
+			main.AccountManager.AddAccount(ProgramHelpers.ServerAccount("Home", false, "/elsewhere"));
 			TangoDropBox box = (TangoDropBox)ProgramHelpers.Field<ArrayList>(main, "_boxes")[0];
-			List<Form> shown = new List<Form>();
-			Drop(box, delegate { return DialogResult.OK; }, shown, file);
+			List<Form> shown = ProgramHelpers.Drop(box, delegate { return DialogResult.OK; }, file);
 
 			Assert.Equal("Import Successful!", Assert.Single(shown).Text);
 			Assert.False(main.AccountManager.GetAccount("Home 2").Locked);
@@ -107,13 +82,12 @@ namespace Selnodor.TangoDropBox.Tests
 			box.SetAccount("Work");
 			string local = Path.Combine(Path.GetTempPath(), remote + ".txt");
 			File.WriteAllText(local, "sent through a locked account");
-			Drop(box, delegate { return DialogResult.OK; }, shown, local);
+			ProgramHelpers.Drop(box, delegate { return DialogResult.OK; }, local);
 			Assert.Equal("sent through a locked account", File.ReadAllText(Path.Combine(ProgramHelpers.ServerRoot, remote, remote + ".txt")));
 
 			string broken = Path.Combine(Path.GetTempPath(), remote + "-broken.dropbox");
 			File.WriteAllText(broken, "<TangoDropBoxAccounts><Accounts>");
-			shown.Clear();
-			Drop(box, delegate { return DialogResult.OK; }, shown, broken);
+			shown = ProgramHelpers.Drop(box, delegate { return DialogResult.OK; }, broken);
 			Assert.Equal("Import Failed!", Assert.Single(shown).Text);
 			Assert.Equal(3, main.AccountManager.Accounts.Count);
 			main.Close();

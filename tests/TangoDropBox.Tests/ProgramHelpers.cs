@@ -51,6 +51,36 @@ namespace Selnodor.TangoDropBox.Tests
 			return main;
 		}
 
+		/// <summary>An account of the local FTP server's user, in folder.</summary>
+		public static TangoDropBoxAccount ServerAccount(string nickname, bool locked, string folder)
+		{
+			TangoDropBoxAccount account = new TangoDropBoxAccount();
+			// Locked is set first: the encoded fields take its scheme when they are set.
+			account.Locked = locked;
+			account.Nickname = nickname;
+			account.Address = "127.0.0.1";
+			account.Port = ServerPort;
+			account.Username = "tango";
+			account.Password = "dropbox";
+			account.Folder = folder;
+			return account;
+		}
+
+		/// <summary>
+		/// Drops the paths on the box's picture, as the desktop does, and waits for the upload
+		/// session to end. Returns the dialogs that opened, answered by answer.
+		/// </summary>
+		public static List<Form> Drop(TangoDropBox box, Func<Form, DialogResult> answer, params string[] paths)
+		{
+			Form picture = Field<Form>(box, "_boxForm");
+			DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.FileDrop, paths), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+			return AnswerDialogs(delegate
+			{
+				Call(picture, "OnDragDrop", e);
+				Assert.True(WaitFor(delegate { return !box.Progress; }, 30));
+			}, answer);
+		}
+
 		public static T Field<T>(object owner, string name)
 		{
 			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);

@@ -40,24 +40,12 @@ namespace Selnodor.TangoDropBox.Tests
 			});
 			Assert.Equal(new string[] { "You must enter a Server Address." }, errors);
 
-			TangoDropBoxAccount account = new TangoDropBoxAccount();
-			account.Nickname = "Behind";
-			account.Address = "127.0.0.1";
-			account.Port = ProgramHelpers.ServerPort;
-			account.Username = "tango";
-			account.Password = "dropbox";
-			account.Folder = "/" + remote;
-			main.AccountManager.AddAccount(account);
+			main.AccountManager.AddAccount(ProgramHelpers.ServerAccount("Behind", false, "/" + remote));
 			TangoDropBox box = (TangoDropBox)ProgramHelpers.Field<ArrayList>(main, "_boxes")[0];
 			box.SetAccount("Behind");
 			string local = Path.Combine(Path.GetTempPath(), remote + ".txt");
 			File.WriteAllText(local, "through the proxy");
-			DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.FileDrop, new string[] { local }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-			List<Form> shown = ProgramHelpers.AnswerDialogs(delegate
-			{
-				ProgramHelpers.Call(ProgramHelpers.Field<Form>(box, "_boxForm"), "OnDragDrop", e);
-				Assert.True(ProgramHelpers.WaitFor(delegate { return !box.Progress; }, 30));
-			}, delegate { return DialogResult.OK; });
+			List<Form> shown = ProgramHelpers.Drop(box, delegate { return DialogResult.OK; }, local);
 
 			Assert.Empty(shown);
 			Assert.Equal("through the proxy", File.ReadAllText(Path.Combine(ProgramHelpers.ServerRoot, remote, remote + ".txt")));

@@ -11,13 +11,7 @@ namespace Selnodor.TangoDropBox.Tests
 	{
 		static List<Form> Drop(TangoDropBox box, DialogResult certificateAnswer, string path)
 		{
-			Form picture = ProgramHelpers.Field<Form>(box, "_boxForm");
-			DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.FileDrop, new string[] { path }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-			return ProgramHelpers.AnswerDialogs(delegate
-			{
-				ProgramHelpers.Call(picture, "OnDragDrop", e);
-				Assert.True(ProgramHelpers.WaitFor(delegate { return !box.Progress; }, 30));
-			}, delegate(Form dialog) { return dialog is CertificateVerifierDialog ? certificateAnswer : DialogResult.OK; });
+			return ProgramHelpers.Drop(box, delegate(Form dialog) { return dialog is CertificateVerifierDialog ? certificateAnswer : DialogResult.OK; }, path);
 		}
 
 		static string NewFile(string remote, string name)
@@ -37,13 +31,8 @@ namespace Selnodor.TangoDropBox.Tests
 			// Secure transfers are a Pro job: the edition is set here, no key makes it.
 			TangoNotifyForm main = ProgramHelpers.StartProgram();
 			Registrar.IsPro = true;
-			TangoDropBoxAccount account = new TangoDropBoxAccount();
-			account.Nickname = "Safe";
-			account.Address = "127.0.0.1";
+			TangoDropBoxAccount account = ProgramHelpers.ServerAccount("Safe", false, "/" + remote);
 			account.Port = (plainPort + 1).ToString();
-			account.Username = "tango";
-			account.Password = "dropbox";
-			account.Folder = "/" + remote;
 			account.Security = "Explicit";
 			account.Protocol = "Both";
 			account.Cipher = "All Ciphers";

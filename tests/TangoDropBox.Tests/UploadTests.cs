@@ -19,30 +19,10 @@ namespace Selnodor.TangoDropBox.Tests
 		static TangoDropBox BoxOnServer(out TangoNotifyForm main, string folder)
 		{
 			main = ProgramHelpers.StartProgram();
-			TangoDropBoxAccount account = new TangoDropBoxAccount();
-			account.Nickname = "Local";
-			account.Address = "127.0.0.1";
-			account.Port = ProgramHelpers.ServerPort;
-			account.Username = "tango";
-			account.Password = "dropbox";
-			account.Folder = folder;
-			main.AccountManager.AddAccount(account);
+			main.AccountManager.AddAccount(ProgramHelpers.ServerAccount("Local", false, folder));
 			TangoDropBox box = (TangoDropBox)ProgramHelpers.Field<ArrayList>(main, "_boxes")[0];
 			box.SetAccount("Local");
 			return box;
-		}
-
-		/// <summary>Drops the paths on the box's picture and waits for the session to end.</summary>
-		static List<Form> Drop(TangoDropBox box, Func<Form, DialogResult> answer, params string[] paths)
-		{
-			Form picture = ProgramHelpers.Field<Form>(box, "_boxForm");
-			DataObject data = new DataObject(DataFormats.FileDrop, paths);
-			DragEventArgs e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-			return ProgramHelpers.AnswerDialogs(delegate
-			{
-				ProgramHelpers.Call(picture, "OnDragDrop", e);
-				Assert.True(ProgramHelpers.WaitFor(delegate { return !box.Progress; }, 30));
-			}, answer);
 		}
 
 		static string Texts(List<Form> shown)
@@ -82,7 +62,7 @@ namespace Selnodor.TangoDropBox.Tests
 			File.WriteAllBytes(Path.Combine(tree, "sub", "b.bin"), Bytes(10, 3));
 			File.WriteAllBytes(Path.Combine(tree, "sub", "deeper", "c.bin"), Bytes(5000, 4));
 
-			List<Form> shown = Drop(box, delegate { return DialogResult.OK; }, Path.Combine(local, "photo.jpg"), tree);
+			List<Form> shown = ProgramHelpers.Drop(box, delegate { return DialogResult.OK; }, Path.Combine(local, "photo.jpg"), tree);
 
 			Assert.True(shown.Count == 0, Texts(shown));
 			string root = Path.Combine(ServerRoot, remote);
@@ -108,7 +88,7 @@ namespace Selnodor.TangoDropBox.Tests
 			string local = Path.Combine(LocalFolder(), "big.bin");
 			File.WriteAllBytes(local, Bytes(250000, 5));
 
-			List<Form> shown = Drop(box, delegate(Form dialog) { return DialogResult.Yes; }, local);
+			List<Form> shown = ProgramHelpers.Drop(box, delegate(Form dialog) { return DialogResult.Yes; }, local);
 
 			Assert.IsType<TangoDropBoxResumeDialog>(Assert.Single(shown));
 			byte[] arrived = File.ReadAllBytes(Path.Combine(ServerRoot, remote, "big.bin"));
@@ -126,7 +106,7 @@ namespace Selnodor.TangoDropBox.Tests
 			string local = Path.Combine(LocalFolder(), "lost-" + Guid.NewGuid().ToString("N") + ".bin");
 			File.WriteAllBytes(local, Bytes(100, 6));
 
-			List<Form> shown = Drop(box, delegate { return DialogResult.OK; }, local);
+			List<Form> shown = ProgramHelpers.Drop(box, delegate { return DialogResult.OK; }, local);
 
 			Assert.Equal("Folder Error!", Assert.Single(shown).Text);
 			Assert.Empty(Directory.GetFiles(ServerRoot, Path.GetFileName(local), SearchOption.AllDirectories));
@@ -146,7 +126,7 @@ namespace Selnodor.TangoDropBox.Tests
 			File.WriteAllBytes(Path.Combine(folder, "notes.txt"), lines);
 			File.WriteAllBytes(Path.Combine(folder, "notes.dat"), lines);
 
-			Drop(box, delegate { return DialogResult.OK; }, Path.Combine(folder, "notes.txt"), Path.Combine(folder, "notes.dat"));
+			ProgramHelpers.Drop(box, delegate { return DialogResult.OK; }, Path.Combine(folder, "notes.txt"), Path.Combine(folder, "notes.dat"));
 
 			// The server stores an ASCII upload with its own line ends.
 			Assert.Equal("one\ntwo\n", File.ReadAllText(Path.Combine(ServerRoot, remote, "notes.txt")));
