@@ -5,8 +5,8 @@ namespace Selnodor.TangoDropBox
     public delegate void AccountNameChangedHandler(object sender, AccountNameChangedEventArgs e);
 
     /// <summary>
-    /// Carries both names of a renamed account; set once in the constructor, read-only afterwards,
-    /// with no null check.
+    /// Carries the new name of a renamed account, and its old name when the two-name constructor
+    /// is used; set once in the constructor, read-only afterwards, with no null check.
     /// </summary>
     public class AccountNameChangedEventArgs : System.EventArgs
     {        
