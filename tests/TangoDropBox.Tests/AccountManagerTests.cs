@@ -115,6 +115,26 @@ namespace Selnodor.TangoDropBox.Tests
 		}
 
 		[Fact]
+		public void UnsavedEditsAreOfferedForSavingBeforeAnotherAccountIsEdited()
+		{
+			TangoNotifyForm main;
+			SettingsView settings;
+			HomeInItsBox(out main, out settings);
+			Fill(settings, "Work", "21");
+			Click(settings, "addButton");
+			ProgramHelpers.Call(Cell(main, "Home"), "OnClick", System.EventArgs.Empty);
+			settings.Folder = "/edited";
+
+			List<Form> shown = ProgramHelpers.AnswerDialogs(delegate { ProgramHelpers.Call(Cell(main, "Work"), "OnClick", System.EventArgs.Empty); }, delegate { return DialogResult.OK; });
+
+			Assert.Equal("Save Changes?", Assert.Single(shown).Text);
+			Assert.Equal("/edited", main.AccountManager.GetAccount("Home").Folder);
+			Assert.Equal("Work", settings.NickName);
+			Assert.True(Cell(main, "Work").Selected);
+			main.Close();
+		}
+
+		[Fact]
 		public void DeletingAnAccountRemovesItAndClosesItsBox()
 		{
 			TangoNotifyForm main;

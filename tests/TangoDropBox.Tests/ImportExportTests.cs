@@ -90,6 +90,12 @@ namespace Selnodor.TangoDropBox.Tests
 			shown = ProgramHelpers.Drop(box, delegate { return DialogResult.OK; }, broken);
 			Assert.Equal("Import Failed!", Assert.Single(shown).Text);
 			Assert.Equal(3, main.AccountManager.Accounts.Count);
+
+			// Imported once more, each name in use takes the next free number.
+			string first;
+			Assert.True(main.ImportAccounts(file, out first));
+			Assert.Equal("Home 3", first);
+			Assert.NotNull(main.AccountManager.GetAccount("Work 2"));
 			main.Close();
 		}
 	}
