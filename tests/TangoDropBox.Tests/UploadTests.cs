@@ -133,5 +133,32 @@ namespace Selnodor.TangoDropBox.Tests
 			Assert.Equal(lines, File.ReadAllBytes(Path.Combine(ServerRoot, remote, "notes.dat")));
 			main.Close();
 		}
+	
+		[Fact]
+		public void AnAccountWithoutItsPasswordAsksForItAndCancelEndsTheSession()
+		{
+			string remote = "asked-" + Guid.NewGuid().ToString("N");
+			Directory.CreateDirectory(Path.Combine(ServerRoot, remote));
+			TangoNotifyForm main;
+			TangoDropBox box = BoxOnServer(out main, "/" + remote);
+			box.Account.SavePassword = false;
+			box.Account.Password = "";
+			string folder = LocalFolder();
+			File.WriteAllText(Path.Combine(folder, "cancelled.txt"), "not sent");
+			File.WriteAllText(Path.Combine(folder, "typed.txt"), "sent");
+
+			List<Form> shown = ProgramHelpers.Drop(box, delegate { return DialogResult.Cancel; }, Path.Combine(folder, "cancelled.txt"));
+			Assert.IsType<TangoPasswordEnterDialog>(Assert.Single(shown));
+			Assert.Empty(Directory.GetFiles(Path.Combine(ServerRoot, remote)));
+
+			shown = ProgramHelpers.Drop(box, delegate(Form dialog)
+			{
+				ProgramHelpers.Field<TextBox>(dialog, "passwordTextBox").Text = "dropbox";
+				return DialogResult.OK;
+			}, Path.Combine(folder, "typed.txt"));
+			Assert.IsType<TangoPasswordEnterDialog>(Assert.Single(shown));
+			Assert.Equal("sent", File.ReadAllText(Path.Combine(ServerRoot, remote, "typed.txt")));
+			main.Close();
+		}
 	}
 }
