@@ -75,7 +75,6 @@ namespace Rebex.Security.Certificates
 		}
 
 		public Certificate this[int index] { get { return certificates[index]; } }
-		public int Count { get { return certificates.Length; } }
 
 		/// <summary>Builds the chain of the server certificate and checks it names commonName.</summary>
 		public ValidationResult Validate(string commonName, ValidationOptions options)

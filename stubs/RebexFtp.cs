@@ -30,16 +30,13 @@ namespace Rebex.Net
 	public class FtpResponse
 	{
 		private int code;
-		private string description;
 
-		public FtpResponse(int code, string description)
+		public FtpResponse(int code)
 		{
 			this.code = code;
-			this.description = description;
 		}
 
 		public int Code { get { return code; } }
-		public string Description { get { return description; } }
 	}
 
 	public class FtpException : Exception
@@ -122,8 +119,6 @@ namespace Rebex.Net
 				items.Add(new FtpItem(item));
 		}
 
-		public int Count { get { return items.Count; } }
-		public FtpItem this[int index] { get { return (FtpItem)items[index]; } }
 		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
 	}
 
@@ -294,7 +289,7 @@ namespace Rebex.Net
 				case FtpProxyType.FtpUser:
 					return new FluentFTP.Proxy.SyncProxy.FtpClientUserAtHostProxy(profile);
 				default:
-					throw new FtpException("Proxy type " + Proxy.ProxyType + " is not supported.", FtpExceptionStatus.ConnectFailure, new FtpResponse(0, ""), null);
+					throw new FtpException("Proxy type " + Proxy.ProxyType + " is not supported.", FtpExceptionStatus.ConnectFailure, new FtpResponse(0), null);
 			}
 		}
 
@@ -404,9 +399,9 @@ namespace Rebex.Net
 						{
 							int read = local.Read(buffer, 0, (int)Math.Min(buffer.Length, left));
 							if(read <= 0)
-								throw new FtpException("The local file ended early.", FtpExceptionStatus.EndOfFilePremature, new FtpResponse(0, ""), null);
+								throw new FtpException("The local file ended early.", FtpExceptionStatus.EndOfFilePremature, new FtpResponse(0), null);
 							if(aborted)
-								throw new FtpException("The transfer was aborted.", FtpExceptionStatus.Canceled, new FtpResponse(0, ""), null);
+								throw new FtpException("The transfer was aborted.", FtpExceptionStatus.Canceled, new FtpResponse(0), null);
 							Run(delegate { remote.Write(buffer, 0, read); }, FtpExceptionStatus.TransferFailed);
 							sent += read;
 							left -= read;
@@ -467,7 +462,7 @@ namespace Rebex.Net
 		{
 			int code;
 			Int32.TryParse(reply.Code, out code);
-			return new FtpException(reply.Message, FtpExceptionStatus.InvalidResponse, new FtpResponse(code, reply.Message), null);
+			return new FtpException(reply.Message, FtpExceptionStatus.InvalidResponse, new FtpResponse(code), null);
 		}
 
 		private delegate void FtpCall();
@@ -487,14 +482,14 @@ namespace Rebex.Net
 			{
 				int code;
 				Int32.TryParse(e.CompletionCode, out code);
-				throw new FtpException(e.Message, FtpExceptionStatus.InvalidResponse, new FtpResponse(code, e.Message), e);
+				throw new FtpException(e.Message, FtpExceptionStatus.InvalidResponse, new FtpResponse(code), e);
 			}
 			catch(Exception e)
 			{
 				if(aborted)
-					throw new FtpException("The transfer was aborted.", FtpExceptionStatus.Canceled, new FtpResponse(0, ""), e);
+					throw new FtpException("The transfer was aborted.", FtpExceptionStatus.Canceled, new FtpResponse(0), e);
 				Exception reason = e.InnerException != null && !(e is IOException) ? e.InnerException : e;
-				throw new FtpException(reason.Message, failure, new FtpResponse(0, ""), e);
+				throw new FtpException(reason.Message, failure, new FtpResponse(0), e);
 			}
 		}
 	}
