@@ -1,9 +1,12 @@
 /* Stand-in for the Windows API entry points the program calls through DllImport (user32, kernel32,
  * gdi32, Winmm), which Mono does not have. The program's App.config maps those DLLs here. Window
- * longs are kept per window and returned; every other call answers success and does nothing: no
- * drawing, no window moves, no sound. */
+ * longs are kept per window and returned, and the caption drag (SendMessage with WM_NCLBUTTONDOWN
+ * and HTCAPTION) moves the window with the pointer through Xlib; every other call answers success
+ * and does nothing: no drawing, no sound. */
 #include <stdint.h>
 #include <stddef.h>
+#include <unistd.h>
+#include <X11/Xlib.h>
 
 #define SLOTS 256
 static struct { void *window; int index; int value; } longs[SLOTS];
@@ -37,7 +40,32 @@ int SetWindowLong(void *window, int index, int value)
 }
 
 int ReleaseCapture(void) { return 1; }
-int SendMessage(void *window, int msg, int wparam, int lparam) { return 0; }
+
+/* As Windows does for a press on the caption: the window follows the pointer until the left button
+ * is released. Under Mono the handle is the client window; its parent is the top-level window. */
+static Display *display;
+int SendMessage(void *window, int msg, int wparam, int lparam)
+{
+	Window root, parent, child, *children;
+	unsigned int count, mask;
+	int left, top, start_x, start_y, x, y, window_x, window_y;
+	if (msg != 0xA1 || wparam != 2)
+		return 0;
+	if (display == NULL && (display = XOpenDisplay(NULL)) == NULL)
+		return 0;
+	if (!XQueryTree(display, (Window)(uintptr_t)window, &root, &parent, &children, &count))
+		return 0;
+	if (children != NULL)
+		XFree(children);
+	XTranslateCoordinates(display, parent, root, 0, 0, &left, &top, &child);
+	XQueryPointer(display, root, &root, &child, &start_x, &start_y, &window_x, &window_y, &mask);
+	for (x = start_x, y = start_y; mask & Button1Mask; usleep(10000)) {
+		XMoveWindow(display, parent, left + x - start_x, top + y - start_y);
+		XFlush(display);
+		XQueryPointer(display, root, &root, &child, &x, &y, &window_x, &window_y, &mask);
+	}
+	return 0;
+}
 int SetProcessWorkingSetSize(void *process, int minimum, int maximum) { return 1; }
 unsigned ShowWindow(unsigned window, int command) { return 1; }
 unsigned SetForegroundWindow(unsigned window) { return 1; }
