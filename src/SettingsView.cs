@@ -948,7 +948,8 @@ namespace Selnodor.TangoDropBox
             account.Port = Port;
             account.Folder = Folder;
             account.Secure = secureCheckBox.Checked;
-            // The secure options come from the shared dialog, not from any account.
+            // The secure options come from the shared dialog, which holds the loaded account's own
+            // until Secure Options changes them.
             account.Security = secureOptionsDialog.Security;
             account.Protocol = secureOptionsDialog.Protocol;
             account.Cipher = secureOptionsDialog.Cipher;
@@ -1140,6 +1141,10 @@ namespace Selnodor.TangoDropBox
                     password.Clear();
                 }
                 folder.Text = editingAccount.Folder;
+                // Save keeps the account's secure options unless Secure Options changes them.
+                secureOptionsDialog.Security = editingAccount.Security;
+                secureOptionsDialog.Protocol = editingAccount.Protocol;
+                secureOptionsDialog.Cipher = editingAccount.Cipher;
                 if (Registrar.IsPro || TangoConstants.IS_AGILE)
                 {
                     secureCheckBox.Checked = editingAccount.Secure;

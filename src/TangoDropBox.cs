@@ -1668,7 +1668,12 @@ namespace Selnodor.TangoDropBox
 				}
 				this.SetResume(this.acct.Resume);
 				// Timeouts are in milliseconds, and -1 means infinite. These cases must match the
-				// values written by the timeout click handlers, for example 5*60000 = 300000.
+				// values written by the timeout click handlers, for example 5*60000 = 300000. The
+				// previous account's tick is cleared first, so only this account's is left.
+				foreach (MenuItem item in this._connectionTimeoutMenu.MenuItems)
+				{
+					item.Checked=false;
+				}
 				switch (this.acct.Timeout)
 				{
 					case 30000:

@@ -161,13 +161,13 @@ namespace Selnodor.TangoDropBox
 						else
 						{
 							// A clash renames the imported account itself. If "Home" exists it
-							// becomes "Home 2", and if that is taken too, the last character is
-							// dropped and 3 is appended, giving "Home 3".
+							// becomes "Home 2", and while that is taken too, the previous number is
+							// replaced by the next one: "Home 3" ... "Home 10", "Home 11".
 							acct.Nickname += " 2";
 							int i = 2;
 							while (GetAccount(acct.Nickname) != null)
 							{
-								acct.Nickname = acct.Nickname.Remove(acct.Nickname.Length - 1, 1);
+								acct.Nickname = acct.Nickname.Remove(acct.Nickname.Length - i.ToString().Length);
 								i++;
 								acct.Nickname += i;
 							}

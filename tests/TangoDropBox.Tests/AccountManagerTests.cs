@@ -115,6 +115,30 @@ namespace Selnodor.TangoDropBox.Tests
 		}
 
 		[Fact]
+		public void SavingALoadedAccountKeepsItsOwnSecureOptions()
+		{
+			// Secure transfers are a Pro job: the edition is set here, no key makes it.
+			TangoNotifyForm main = ProgramHelpers.StartProgram();
+			Registrar.IsPro = true;
+			TangoDropBoxAccount account = ProgramHelpers.ServerAccount("Safe", false, "/");
+			account.Secure = true;
+			account.Security = "Implicit";
+			account.Protocol = "TLS";
+			account.Cipher = "Secure Only";
+			main.AccountManager.AddAccount(account);
+			SettingsView settings = OpenSettings(main);
+			settings.EditAccount("Safe");
+			settings.Folder = "/elsewhere";
+			Assert.Empty(Click(settings, "saveButton"));
+
+			Assert.Equal("/elsewhere", account.Folder);
+			Assert.Equal("Implicit", account.Security);
+			Assert.Equal("TLS", account.Protocol);
+			Assert.Equal("Secure Only", account.Cipher);
+			main.Close();
+		}
+
+		[Fact]
 		public void UnsavedEditsAreOfferedForSavingBeforeAnotherAccountIsEdited()
 		{
 			TangoNotifyForm main;

@@ -98,5 +98,23 @@ namespace Selnodor.TangoDropBox.Tests
 			Assert.NotNull(main.AccountManager.GetAccount("Work 2"));
 			main.Close();
 		}
+
+		[Fact]
+		public void AClashingNameImportedPastTenTakesTheNextNumber()
+		{
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dropbox");
+			TangoNotifyForm main = ProgramHelpers.StartProgram();
+			TangoDropBoxAccounts exported = new TangoDropBoxAccounts();
+			exported.Accounts.Add(ProgramHelpers.ServerAccount("Home", false, "/"));
+			main.AccountManager.Export(exported, file);
+			main.AccountManager.AddAccount(ProgramHelpers.ServerAccount("Home", false, "/"));
+			for(int i = 2; i <= 10; i++)
+				main.AccountManager.AddAccount(ProgramHelpers.ServerAccount("Home " + i, false, "/"));
+
+			string first;
+			Assert.True(main.ImportAccounts(file, out first));
+			Assert.Equal("Home 11", first);
+			main.Close();
+		}
 	}
 }

@@ -90,6 +90,36 @@ namespace Selnodor.TangoDropBox.Tests
 		}
 
 		[Fact]
+		public void AnotherAccountFromTheBoxMenuTicksOnlyItsOwnTimeout()
+		{
+			TangoNotifyForm main = ProgramHelpers.StartProgram();
+			foreach(int timeout in new int[] { 600000, 30000 })
+			{
+				TangoDropBoxAccount account = new TangoDropBoxAccount();
+				account.Nickname = "Wait " + timeout;
+				account.Timeout = timeout;
+				main.AccountManager.AddAccount(account);
+			}
+			TangoDropBox box = (TangoDropBox)Boxes(main)[0];
+			foreach(string name in new string[] { "Wait 600000", "Wait 30000" })
+			{
+				// The box menu's account list, as its popup builds it.
+				box.SetupAccountMenuItems();
+				foreach(MenuItem item in ProgramHelpers.Field<MenuItem>(box, "_accountMenuItem").MenuItems)
+					if(item.Text == name)
+						item.PerformClick();
+			}
+			MenuItem tenMinutes = ProgramHelpers.Field<MenuItem>(box, "_connectionTimeout10min");
+			Assert.Equal("Wait 30000", box.Nickname);
+			Assert.True(ProgramHelpers.Field<MenuItem>(box, "_connectionTimeout30secs").Checked);
+			Assert.False(tenMinutes.Checked);
+
+			tenMinutes.PerformClick();
+			Assert.Equal(600000, main.AccountManager.GetAccount("Wait 30000").Timeout);
+			main.Close();
+		}
+
+		[Fact]
 		public void StandardEditionOffersTheUpgradeInsteadOfASecondBox()
 		{
 			TangoNotifyForm main = ProgramHelpers.StartProgram();
