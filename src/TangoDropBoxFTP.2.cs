@@ -154,9 +154,8 @@ namespace Selnodor.TangoDropBox
 
 					return false;
 				}
-				// Only a 550 reply gets the folder message; any other error response is rethrown
-				// to the outer handler. A non-response failure is ignored and the current
-				// directory is used.
+				// Only a 550 reply gets the folder message; any other failure is rethrown to the
+				// outer handler.
 				try
 				{		
 					_ftp.ChangeDirectory(_account.Folder);
@@ -176,9 +175,8 @@ namespace Selnodor.TangoDropBox
 
 							return false;					
 						}
-						else
-							throw;
 					}
+					throw;
 				}
 
 				// Every remote path is built from this resolved folder, not from the folder text
@@ -234,8 +232,10 @@ namespace Selnodor.TangoDropBox
 
 		/// <summary>
 		/// Files go before subfolders so each folder is requested before its contents; while busy,
-		/// both queue in that same order.
+		/// both queue in that same order. Synchronized, so a finished MKD waits until the whole
+		/// folder is queued.
 		/// </summary>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void UploadDirectory(DirectoryInfo di)
 		{						
 			FileInfo[] localFiles = di.GetFiles();				
@@ -320,7 +320,7 @@ namespace Selnodor.TangoDropBox
 						}
 						catch(FtpException fe)
 						{
-							if (fe.Response.Code == 550)
+							if (fe.Response != null && fe.Response.Code == 550)
 							{
 								_remoteOffset = 0;
 							}
@@ -466,14 +466,34 @@ namespace Selnodor.TangoDropBox
 						_uploading = false;
 						_ftpReady.Set();
 					}
+					else
+						ShowUploadError(fe.Message);
 				}
+				else
+					ShowUploadError(fe.Message);
 			}
-			catch (IOException)
+			catch (IOException e)
 			{
+				ShowUploadError(e.Message);
+			}
+			catch (UnauthorizedAccessException e)
+			{
+				ShowUploadError(e.Message);
 			}
 			
 			_ftpReady.Set();
 			CheckUploadComplete();
+		}
+
+		/// <summary>
+		/// Tells the user that a file did not go up; the next queued one still goes.
+		/// </summary>
+		private void ShowUploadError(string message)
+		{
+			TangoGenericErrorDialog errorDialog = new TangoGenericErrorDialog(_dropBox);
+			errorDialog.TitleText = "Upload Error!";
+			errorDialog.LabelText = message;
+			errorDialog.ShowDialog();
 		}
 
 		/// <summary>
@@ -546,16 +566,18 @@ namespace Selnodor.TangoDropBox
 				
 				try
 				{
-					// The request is dropped silently if it cannot start, which leaves _uploading
-					// set and the queue waiting.
 					_ftp.BeginCreateDirectory(path, new AsyncCallback(EndCreateDir), null);				
 				}
 				catch
 				{
+					// The folder is not made; the queue goes on as after a failed MKD.
+					CheckUploadComplete();
 				}
 			}
 		}
 
+		// Synchronized, as the queue and the flag are shared with the thread that queues.
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		private void EndCreateDir(IAsyncResult asyncResult)
 		{
 			asyncResult.AsyncWaitHandle.WaitOne();
@@ -591,9 +613,11 @@ namespace Selnodor.TangoDropBox
 			}
 			catch(FtpException)
 			{				
+				SessionComplete();
 			}
 			catch (InvalidOperationException)
 			{
+				SessionComplete();
 			}
 		}
 
@@ -678,6 +702,7 @@ namespace Selnodor.TangoDropBox
 				TangoGenericErrorDialog errorDialog = new TangoGenericErrorDialog(_dropBox);
 				errorDialog.TitleText = "Unknown Transfer Type Error!";
 				errorDialog.LabelText = fe.Message;
+				errorDialog.ShowDialog();
 			}
 		}
 		

@@ -197,8 +197,8 @@ namespace Selnodor.TangoDropBox
 							SessionComplete();
 							return false;
 						}
-						throw;
 					}
+					throw;
 				}
 				_mainFolder = _ftp.GetCurrentDirectory();
 			}
@@ -243,6 +243,8 @@ namespace Selnodor.TangoDropBox
 			this.Upload(fi.FullName, this.GetProperRemotePath(fi.Name));
 		}
 
+		// Synchronized, so a finished MKD waits until the whole folder is queued.
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void UploadDirectory(DirectoryInfo di)
 		{
 			FileInfo[] fInfos		= di.GetFiles();
@@ -317,7 +319,7 @@ namespace Selnodor.TangoDropBox
 					}
 					catch(Rebex.Net.FtpException e)
 					{
-						if(e.Response.Code != 550)
+						if(e.Response == null || e.Response.Code != 550)
 							throw e;
 						this._remoteOffset = 0;
 					}
@@ -444,15 +446,33 @@ namespace Selnodor.TangoDropBox
 						this._uploading = false;
 						this._ftpReady.Set();
 					}
+					else
+						this.ShowUploadError(e.Message);
 				}
-
+				else
+					this.ShowUploadError(e.Message);
 			}
-			catch(System.IO.IOException)
+			catch(System.IO.IOException e)
 			{
-				
+				this.ShowUploadError(e.Message);
+			}
+			catch(System.UnauthorizedAccessException e)
+			{
+				this.ShowUploadError(e.Message);
 			}
 			this._ftpReady.Set();
 			this.CheckUploadComplete();
+		}
+
+		/// <summary>
+		/// Tells the user that a file did not go up; the next queued one still goes.
+		/// </summary>
+		private void ShowUploadError(string message)
+		{
+			TangoGenericErrorDialog dialog = new TangoGenericErrorDialog(_dropBox);
+			dialog.TitleText = "Upload Error!";
+			dialog.LabelText = message;
+			dialog.ShowDialog();
 		}
 
 
@@ -524,9 +544,13 @@ namespace Selnodor.TangoDropBox
 			try{
 				_ftp.BeginCreateDirectory(path, new AsyncCallback(this.EndCreateDir), null);
 			}catch{
+				// The folder is not made; the queue goes on as after a failed MKD.
+				this.CheckUploadComplete();
 			}
 		}
 
+		// Synchronized, as the queue and the flag are shared with the thread that queues.
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		private void EndCreateDir(IAsyncResult asyncResult)
 		{
 			asyncResult.AsyncWaitHandle.WaitOne();
@@ -554,9 +578,13 @@ namespace Selnodor.TangoDropBox
 				}
 			}
 			catch(Rebex.Net.FtpException)
-			{	}
+			{
+				SessionComplete();
+			}
 			catch(System.InvalidOperationException)
-			{	}
+			{
+				SessionComplete();
+			}
 			
 
 		}
@@ -624,6 +652,7 @@ namespace Selnodor.TangoDropBox
 				TangoGenericErrorDialog dialog = new TangoGenericErrorDialog(_dropBox);
 				dialog.TitleText = "Unknown Transfer Type Error!";
 				dialog.LabelText = e.Message;
+				dialog.ShowDialog();
 				return;
 			}
 		}

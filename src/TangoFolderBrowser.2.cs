@@ -111,7 +111,7 @@ namespace Selnodor.TangoDropBox
 		public void Connect()
 		{
 			ftp = new Ftp();
-			ftp.Connect(this.address);
+			ftp.Connect(this.address, Convert.ToInt32(this.port));
 		}
 
 		public void Login()
@@ -141,6 +141,25 @@ namespace Selnodor.TangoDropBox
 				}
 			}
 			CheckUpFolder();
+		}
+
+		/// <summary>
+		/// ChangeDirectory for the user's clicks: a folder the server refuses, or a lost
+		/// connection, is shown to the user.
+		/// </summary>
+		private void OpenFolder(string path)
+		{
+			try
+			{
+				ChangeDirectory(path);
+			}
+			catch(FtpException ex)
+			{
+				TangoGenericErrorDialog error = new TangoGenericErrorDialog(this);
+				error.TitleText = "FTP Change Folder Error";
+				error.LabelText = ex.Message;
+				error.ShowDialog();
+			}
 		}
 
 		private void CheckUpFolder()
@@ -301,10 +320,10 @@ namespace Selnodor.TangoDropBox
 			switch(name)
 			{
 				case "upFolder":
-					this.ChangeDirectory("..");
+					this.OpenFolder("..");
 					break;
 				case "refresh":
-					this.ChangeDirectory(".");
+					this.OpenFolder(".");
 					break;
 				case "delete":
 					break;
@@ -352,7 +371,7 @@ namespace Selnodor.TangoDropBox
 		{
 			if(this.browserView.SelectedItems.Count > 0)
 			{
-   				ChangeDirectory(this.browserView.SelectedItems[0].Text);
+   				OpenFolder(this.browserView.SelectedItems[0].Text);
 			}
 		}
 		#endregion

@@ -114,12 +114,13 @@ namespace Selnodor.TangoDropBox
 					return;
 				}
 
-				// If the starting path cannot be opened, it is ignored and the buttons are still
-				// enabled, so the user can refresh or move up.
+				// If the starting path cannot be opened, the login folder is listed instead and the
+				// buttons are still enabled, so the user can refresh or move up.
 				try{
 					ChangeDirectory(path);
 				}
 				catch{
+					OpenFolder(null);
 				}
 
 				EnableButtons(true);
@@ -215,6 +216,25 @@ namespace Selnodor.TangoDropBox
 			// Must run after this.path is set, because CheckUpFolder compares against it.
 			CheckUpFolder();
 
+		}
+
+		/// <summary>
+		/// ChangeDirectory for the user's clicks: a folder the server refuses, or a lost
+		/// connection, is shown to the user.
+		/// </summary>
+		private void OpenFolder(string path)
+		{
+			try
+			{
+				ChangeDirectory(path);
+			}
+			catch (FtpException ex)
+			{
+				TangoGenericErrorDialog error = new TangoGenericErrorDialog(this);
+				error.TitleText = "FTP Change Folder Error";
+				error.LabelText = ex.Message;
+				error.ShowDialog();
+			}
 		}
 
 		private void CheckUpFolder()
@@ -370,11 +390,11 @@ namespace Selnodor.TangoDropBox
 			switch(name)
 			{
 				case "upFolder":
-					ChangeDirectory("..");
+					OpenFolder("..");
 					break;
 
 				case "refresh":
-					ChangeDirectory(".");
+					OpenFolder(".");
 					break;
 
 				case "delete":
@@ -422,7 +442,7 @@ namespace Selnodor.TangoDropBox
 			{
 				// MultiSelect is off, so index 0 is the only selection; its name is relative to
 				// the current folder.
-				ChangeDirectory(browserView.SelectedItems[0].Text);
+				OpenFolder(browserView.SelectedItems[0].Text);
 			}
 		}
 

@@ -72,5 +72,42 @@ namespace Selnodor.TangoDropBox.Tests
 			Assert.Equal("/" + top + "/beta", settings.Folder);
 			main.Close();
 		}
+
+		[Fact]
+		public void AMissingStartFolderListsTheLoginFolderAndARefusedFolderIsShown()
+		{
+			string gone = "gone-" + Guid.NewGuid().ToString("N");
+			Directory.CreateDirectory(Path.Combine(ProgramHelpers.ServerRoot, gone));
+			TangoNotifyForm main = ProgramHelpers.StartProgram();
+			main.ManageAccounts();
+			SettingsView settings = ProgramHelpers.Field<TangoAccountDialog>(main, "accountDialog").SettingsView;
+			settings.Address = "127.0.0.1";
+			settings.Port = ProgramHelpers.ServerPort;
+			settings.UserName = "tango";
+			settings.Password = "dropbox";
+			settings.Folder = "/missing-" + Guid.NewGuid().ToString("N");
+
+			string[] seen = new string[2];
+			List<Form> shown = ProgramHelpers.AnswerDialogs(delegate { settings.Browse(); }, delegate(Form dialog)
+			{
+				TangoFolderBrowser browser = dialog as TangoFolderBrowser;
+				if(browser == null)
+					return DialogResult.OK;
+				ProgramHelpers.Call(browser, "OnActivated", EventArgs.Empty);
+				ProgramHelpers.WaitFor(delegate { return Folders(browser).Contains(gone); }, 20);
+				seen[0] = browser.FolderPath;
+				// The server no longer has the folder the list shows.
+				Directory.Delete(Path.Combine(ProgramHelpers.ServerRoot, gone));
+				Select(browser, gone);
+				ProgramHelpers.Call(browser, "browserView_DoubleClick", browser, EventArgs.Empty);
+				seen[1] = ProgramHelpers.Field<string>(browser, "path");
+				return DialogResult.Cancel;
+			});
+
+			Assert.Equal(2, shown.Count);
+			Assert.Equal("FTP Change Folder Error", shown[1].Text);
+			Assert.Equal(new string[] { "/", "/" }, seen);
+			main.Close();
+		}
 	}
 }

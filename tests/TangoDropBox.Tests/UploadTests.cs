@@ -114,6 +114,28 @@ namespace Selnodor.TangoDropBox.Tests
 		}
 
 		[Fact]
+		public void AFileThatCannotBeReadIsShownAndTheNextStillGoesUp()
+		{
+			string remote = "held-" + Guid.NewGuid().ToString("N");
+			Directory.CreateDirectory(Path.Combine(ServerRoot, remote));
+			TangoNotifyForm main;
+			TangoDropBox box = BoxOnServer(out main, "/" + remote);
+			string folder = LocalFolder();
+			File.WriteAllText(Path.Combine(folder, "held.txt"), "held");
+			File.WriteAllText(Path.Combine(folder, "free.txt"), "free");
+
+			List<Form> shown;
+			// Another program holds the first file open for itself.
+			using(new FileStream(Path.Combine(folder, "held.txt"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+				shown = ProgramHelpers.Drop(box, delegate { return DialogResult.OK; }, Path.Combine(folder, "held.txt"), Path.Combine(folder, "free.txt"));
+
+			Assert.Equal("Upload Error!", Assert.Single(shown).Text);
+			Assert.False(File.Exists(Path.Combine(ServerRoot, remote, "held.txt")));
+			Assert.Equal("free", File.ReadAllText(Path.Combine(ServerRoot, remote, "free.txt")));
+			main.Close();
+		}
+
+		[Fact]
 		public void AutoTypeSendsListedExtensionsAsAsciiAndOthersAsBinary()
 		{
 			string remote = "types-" + Guid.NewGuid().ToString("N");
