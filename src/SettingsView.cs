@@ -872,9 +872,8 @@ namespace Selnodor.TangoDropBox
 
 		private void browseButton_Click(object sender, EventArgs e)
 		{
-            Thread thread = new Thread(new ThreadStart(Browse));
-            thread.IsBackground = true;
-			thread.Start();
+            // Browse reads the fields and shows modal dialogs, so it runs on this, the UI thread.
+            Browse();
 		}
 
 		private void _sizeTrackBar_ValueChanged(object sender, EventArgs e)

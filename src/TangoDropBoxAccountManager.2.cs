@@ -106,6 +106,16 @@ namespace Selnodor.TangoDropBox
 				}
 				catch
 				{
+					// A saved file that cannot be read is copied aside, as the next save writes
+					// over it.
+					try
+					{
+						if (File.Exists(path))
+							File.Copy(path, path + ".unread", true);
+					}
+					catch
+					{
+					}
 					return new TangoDropBoxAccounts();
 				}
 			}

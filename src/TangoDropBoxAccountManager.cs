@@ -268,13 +268,23 @@ namespace Selnodor.TangoDropBox
 					try
 					{
 						XmlSerializer mySerializer = new XmlSerializer(typeof(TangoDropBoxAccounts));
-						TextReader myReader = new StreamReader(path.Replace("2.0.0.0", "1.0.0.0"));
+						TextReader myReader = new StreamReader(path.Replace("3.0.0.0", "1.0.0.0"));
 						TangoDropBoxAccounts accts2 = (TangoDropBoxAccounts) mySerializer.Deserialize(SafeReader(myReader));
 						myReader.Close();
 						return accts2;
 					}
 					catch
 					{							
+						// A saved file that cannot be read is copied aside, as the next save
+						// writes over it.
+						try
+						{
+							if (path == filePathXML && File.Exists(path))
+								File.Copy(path, path + ".unread", true);
+						}
+						catch
+						{
+						}
 						return new TangoDropBoxAccounts();  // we failed, return a blank
 					}
 				}

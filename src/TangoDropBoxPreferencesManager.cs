@@ -73,7 +73,7 @@ namespace Selnodor.TangoDropBox
 				{
 					try
 					{
-						TextReader textReader = new StreamReader(path.Replace("2.0.0.0", "1.0.0.0"));
+						TextReader textReader = new StreamReader(path.Replace("3.0.0.0", "1.0.0.0"));
 			  
 						XmlSerializer deserializer = new XmlSerializer(typeof(TangoDropBoxPreferences));
 

@@ -41,7 +41,8 @@ namespace Selnodor.TangoDropBox.Tests
 			settings.Folder = "/" + top;
 
 			List<string> seen = new List<string>();
-			List<Form> shown = ProgramHelpers.AnswerDialogs(delegate { settings.Browse(); }, delegate(Form dialog)
+			// Through the Browse button, as the user opens the browser.
+			List<Form> shown = ProgramHelpers.AnswerDialogs(delegate { ProgramHelpers.Call(settings, "browseButton_Click", null, EventArgs.Empty); }, delegate(Form dialog)
 			{
 				TangoServerNewFolderDialog newFolder = dialog as TangoServerNewFolderDialog;
 				if(newFolder != null)

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -100,6 +101,38 @@ namespace Selnodor.TangoDropBox.Tests
 			Assert.Contains(".html", defaults.AsciiTypes.ToArray());
 			File.Delete(cacheFile);
 			File.Delete(prefsFile);
+		}
+
+		[Fact]
+		public void AVersionOnePreferencesFileIsReadAndAnUnreadableAccountsFileIsKeptAside()
+		{
+			// The program's data folder ends in its version, 3.0.0.0; under the test runner it
+			// ends in the runner's, so the run's data folder takes the program's version here.
+			string data = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+			string root = Path.Combine(Path.GetTempPath(), "tango-versions-" + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "3.0.0.0"));
+			try
+			{
+				string current = Application.LocalUserAppDataPath;
+				string versionOne = current.Replace("3.0.0.0", "1.0.0.0");
+				Directory.CreateDirectory(versionOne);
+				TangoDropBoxPreferencesManager prefs = new TangoDropBoxPreferencesManager();
+				prefs.Preferences.Size = 64;
+				Assert.True(prefs.SavePreferencesXML(prefs.Preferences, versionOne + "/Preferences.xml"));
+				string unread = "<TangoDropBoxAccounts><Accounts><TangoDropBoxAccount>";
+				File.WriteAllText(current + "/Accounts.xml", unread);
+
+				Assert.Equal(64, new TangoDropBoxPreferencesManager().Preferences.Size);
+				TangoDropBoxAccountManager accounts = new TangoDropBoxAccountManager(null);
+				Assert.Empty(accounts.Accounts);
+				accounts.AddAccount(NewAccount("Added", false));
+				Assert.Equal(unread, File.ReadAllText(current + "/Accounts.xml.unread"));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+				Directory.Delete(root, true);
+			}
 		}
 	}
 }
