@@ -710,11 +710,18 @@ namespace Selnodor.TangoDropBox
 
 		private void autostartMenuItem_Click(object sender, System.EventArgs e)
 		{
-			// The Run key under HKLM is opened for writing. The check mark flips before the write,
-			// and write errors are ignored.
-			Microsoft.Win32.RegistryKey regKey = 
-				Microsoft.Win32.Registry.LocalMachine.OpenSubKey
-				("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+			// The Run key under HKLM is opened for writing; without the right to, nothing changes.
+			// The check mark flips before the write, and goes back when the write fails.
+			Microsoft.Win32.RegistryKey regKey;
+			try
+			{
+				regKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey
+					("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+			}
+			catch
+			{
+				return;
+			}
 
 			this.autostartMenuItem.Checked = !this.autostartMenuItem.Checked;
 			
@@ -732,7 +739,9 @@ namespace Selnodor.TangoDropBox
 					regKey.SetValue("Tango DropBox", myDocPath);
 				}
 				catch
-				{ }
+				{
+					this.autostartMenuItem.Checked = false;
+				}
 			}
 			else
 			{

@@ -866,7 +866,7 @@ namespace Selnodor.TangoDropBox
 
 			int counter							= 0;
 			MenuItem emptyMenuItem = new MenuItem("Empty Box");
-			emptyMenuItem.Click += new System.EventHandler(this.newDropBoxMenuItem_Click);
+			emptyMenuItem.Click += new System.EventHandler(this.menuItem2_Click);
 			// The fixed entries take indexes 0 and 1, and accounts follow from index 2 in the
 			// order of AccountManager.Accounts.
 			newDropBoxMenuItem.MenuItems.Add(counter++, emptyMenuItem);
@@ -1022,7 +1022,7 @@ namespace Selnodor.TangoDropBox
 		public void ExportAccounts()
 		{
 			OpenFileDialog ofd	= new OpenFileDialog();
-			ofd.Filter			= ".dropbox";
+			ofd.Filter			= "DropBox Files (*.dropbox)|*.dropbox";
 			ofd.ShowDialog();
 		}
 

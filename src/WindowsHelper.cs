@@ -49,7 +49,7 @@ namespace Selnodor.TangoDropBox
 			if (managedWndp.showCmd == SW_SHOWMINIMIZED)
 			{
 				// check to see if you want to restore to maximize as per MSDN documentation
-				Int32 showCmd = managedWndp.flags == WPF_RESTORETOMAXIMIZED ? SW_SHOWMAXIMIZED : SW_SHOWNORMAL;
+				Int32 showCmd = (managedWndp.flags & WPF_RESTORETOMAXIMIZED) != 0 ? SW_SHOWMAXIMIZED : SW_SHOWNORMAL;
 
 				ShowWindow (window, showCmd);
 			}
@@ -73,7 +73,7 @@ namespace Selnodor.TangoDropBox
 			if (managedWndp.showCmd == SW_SHOWMINIMIZED)
 			{
 				// check to see if you want to restore to maximize as per MSDN documentation
-				Int32 showCmd = managedWndp.flags == WPF_RESTORETOMAXIMIZED ? SW_SHOWMAXIMIZED : SW_SHOWNORMAL;
+				Int32 showCmd = (managedWndp.flags & WPF_RESTORETOMAXIMIZED) != 0 ? SW_SHOWMAXIMIZED : SW_SHOWNORMAL;
 
 				ShowWindow (window, showCmd);
 			}
@@ -91,7 +91,7 @@ namespace Selnodor.TangoDropBox
 			if (managedWndp.showCmd == SW_SHOWMINIMIZED)
 			{
 				// check to see if you want to restore to maximize as per MSDN documentation
-				Int32 showCmd = managedWndp.flags == WPF_RESTORETOMAXIMIZED ? SW_SHOWMAXIMIZED : SW_SHOWNORMAL;
+				Int32 showCmd = (managedWndp.flags & WPF_RESTORETOMAXIMIZED) != 0 ? SW_SHOWMAXIMIZED : SW_SHOWNORMAL;
 
 				ShowWindow (hwndInstance, showCmd);
 			}
