@@ -55,6 +55,7 @@ namespace Selnodor.TangoDropBox
 					System.Drawing.TextureBrush selectBackgroundBrush = new System.Drawing.TextureBrush(this.itemSelectedBackground);
 					
 					g.FillRectangle(selectBackgroundBrush, rect);
+					selectBackgroundBrush.Dispose();
 				}
 				else
 					e.DrawBackground();
@@ -70,6 +71,7 @@ namespace Selnodor.TangoDropBox
 						System.Drawing.TextureBrush backgroundBrush = new System.Drawing.TextureBrush(this.itemBackground);
 					
 						g.FillRectangle(backgroundBrush, rect);
+						backgroundBrush.Dispose();
 	
 					}
 					else
@@ -92,6 +94,8 @@ namespace Selnodor.TangoDropBox
 				g.DrawString(this.title, this.font, brush, textRect, drawFormat);
 			else
 				g.DrawString(Items[e.Index].ToString(), this.font, brush, textRect, drawFormat);
+			brush.Dispose();
+			drawFormat.Dispose();
 		}
 
 		private int Indent(int index)

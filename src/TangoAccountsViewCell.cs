@@ -147,6 +147,8 @@ namespace Selnodor.TangoDropBox
 			// EllipsisCharacter trims text that overflows textRect, which is why the full name
 			// goes in the tooltip.
 			g.DrawString(nickname, NameFont, whiteBrush, textRect, stringFormat);
+			whiteBrush.Dispose();
+			stringFormat.Dispose();
 		}
 		
 		/// <summary>

@@ -82,6 +82,7 @@ namespace Selnodor.TangoDropBox
                 g.DrawString(folderName, font, brush, point);
                 toolTip.SetToolTip(this, folderName);
             }
+            brush.Dispose();
         }
 
         private void DrawBackground(Graphics g)
@@ -97,6 +98,7 @@ namespace Selnodor.TangoDropBox
             int middleWidth = this.Width - (2*ENDCAP_WIDTH);
             TextureBrush brush = new TextureBrush(middle);
             g.FillRectangle(brush, middleX, 0, middleWidth, ENDCAP_HEIGHT);
+            brush.Dispose();
         }
 
         public string FolderName

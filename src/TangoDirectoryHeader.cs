@@ -97,6 +97,7 @@ namespace Selnodor.TangoDropBox
                 // name.
                 toolTip.SetToolTip(this, folderName);
             }
+            foreground.Dispose();
         }
 
         private void DrawBackground(Graphics g)
@@ -116,6 +117,7 @@ namespace Selnodor.TangoDropBox
             TextureBrush tb = new TextureBrush(middle);
 
             g.FillRectangle(tb, x, 0, w, ENDCAP_HEIGHT);
+            tb.Dispose();
         }
 
         public string FolderName

@@ -308,9 +308,13 @@ namespace Selnodor.TangoDropBox
 				brush = new SolidBrush(Color.Black);
 			// Shadow first, one pixel down and right, then the caption over it.
 			if(active)
-				g.DrawString(this.Title, TitleFont, new SolidBrush(Color.FromArgb(200,Color.Black)), shadowRect,sf);
+			{
+				using(SolidBrush shadowBrush = new SolidBrush(Color.FromArgb(200,Color.Black)))
+					g.DrawString(this.Title, TitleFont, shadowBrush, shadowRect,sf);
+			}
 			g.DrawString(this.Title,TitleFont,brush,titleRectangle,sf);
 			brush.Dispose();
+			sf.Dispose();
 		}
         #endregion
 

@@ -121,6 +121,10 @@ namespace Selnodor.TangoDropBox
 				{
 					titleBrush.Dispose();
 				}
+				if (borderPen != null)
+				{
+					borderPen.Dispose();
+				}
 				if (tooltip != null)
 				{
 					tooltip.Dispose();
@@ -161,15 +165,17 @@ namespace Selnodor.TangoDropBox
 			SizeF textSize = g.MeasureString(this.Title, NameFont);			
 
             // Negative when the title is wider than the control, e.g. width 216 and text 250 give
-            // (216 - 250) / 2 = -17.
+            // (216 - 250) / 2 = -17; such a title starts at the left edge instead.
             int titleLeft = Convert.ToInt32(((this.ClientRectangle.Width - textSize.Width) / 2));            
+            if(titleLeft < 0)
+                titleLeft = 0;
             int titleTop = Convert.ToInt32((this.ClientRectangle.Height - textSize.Height) / 2);
 			Point titlePoint = new Point(titleLeft + this.NAME_LEFT_BUFFER, titleTop);
 
 			Rectangle titleRectangle;
 
-			// Space from titleLeft to the right edge: with the numbers above 216 - (-17) = 233,
-			// less than 250, so the text is ellipsis-trimmed and the tooltip set. A 100-wide title
+			// Space from titleLeft to the right edge: with the numbers above 216 - 0 = 216, less
+			// than 250, so the text is ellipsis-trimmed and the tooltip set. A 100-wide title
 			// gives titleLeft 58 and space 158, and fits.
 			int textSpace = (this.ClientRectangle.Width - (this.ClientRectangle.Location.X + titleLeft));
 
@@ -202,12 +208,19 @@ namespace Selnodor.TangoDropBox
 			// The shadow is drawn first, one pixel down and right, so the main text lands on top
 			// of it.
 			if(active)
-				g.DrawString(this.title, NameFont, new SolidBrush(Color.FromArgb(200,Color.Black)), shadowRect,sf);
+			{
+				using(SolidBrush shadowBrush = new SolidBrush(Color.FromArgb(200,Color.Black)))
+					g.DrawString(this.title, NameFont, shadowBrush, shadowRect,sf);
+			}
 			g.DrawString(this.title,NameFont,brush,titleRectangle,sf);
 			brush.Dispose();
+			sf.Dispose();
 		}
 		private void DrawItemBackground(Graphics g)
 		{
+			// The previous paint's brush is released before the next one replaces it.
+			if(textureBrush != null)
+				textureBrush.Dispose();
 			if(dynamic)
 			{
 				if(active)
