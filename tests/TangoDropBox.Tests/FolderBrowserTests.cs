@@ -23,6 +23,20 @@ namespace Selnodor.TangoDropBox.Tests
 				item.Selected = item.Text == name;
 		}
 
+		/// <summary>A started program whose account manager holds the local FTP server's user, in folder.</summary>
+		static SettingsView ManagerOnServer(out TangoNotifyForm main, string folder)
+		{
+			main = ProgramHelpers.StartProgram();
+			main.ManageAccounts();
+			SettingsView settings = ProgramHelpers.Field<TangoAccountDialog>(main, "accountDialog").SettingsView;
+			settings.Address = "127.0.0.1";
+			settings.Port = ProgramHelpers.ServerPort;
+			settings.UserName = "tango";
+			settings.Password = "dropbox";
+			settings.Folder = folder;
+			return settings;
+		}
+
 		[Fact]
 		public void BrowsesTheServerFoldersCreatesOneAndHandsThePathBack()
 		{
@@ -31,14 +45,8 @@ namespace Selnodor.TangoDropBox.Tests
 			Directory.CreateDirectory(Path.Combine(root, top, "alpha", "inner"));
 			Directory.CreateDirectory(Path.Combine(root, top, "beta"));
 			File.WriteAllText(Path.Combine(root, top, "file.txt"), "not a folder");
-			TangoNotifyForm main = ProgramHelpers.StartProgram();
-			main.ManageAccounts();
-			SettingsView settings = ProgramHelpers.Field<TangoAccountDialog>(main, "accountDialog").SettingsView;
-			settings.Address = "127.0.0.1";
-			settings.Port = ProgramHelpers.ServerPort;
-			settings.UserName = "tango";
-			settings.Password = "dropbox";
-			settings.Folder = "/" + top;
+			TangoNotifyForm main;
+			SettingsView settings = ManagerOnServer(out main, "/" + top);
 
 			List<string> seen = new List<string>();
 			// Through the Browse button, as the user opens the browser.
@@ -79,14 +87,8 @@ namespace Selnodor.TangoDropBox.Tests
 		{
 			string gone = "gone-" + Guid.NewGuid().ToString("N");
 			Directory.CreateDirectory(Path.Combine(ProgramHelpers.ServerRoot, gone));
-			TangoNotifyForm main = ProgramHelpers.StartProgram();
-			main.ManageAccounts();
-			SettingsView settings = ProgramHelpers.Field<TangoAccountDialog>(main, "accountDialog").SettingsView;
-			settings.Address = "127.0.0.1";
-			settings.Port = ProgramHelpers.ServerPort;
-			settings.UserName = "tango";
-			settings.Password = "dropbox";
-			settings.Folder = "/missing-" + Guid.NewGuid().ToString("N");
+			TangoNotifyForm main;
+			SettingsView settings = ManagerOnServer(out main, "/missing-" + Guid.NewGuid().ToString("N"));
 
 			string[] seen = new string[2];
 			List<Form> shown = ProgramHelpers.AnswerDialogs(delegate { settings.Browse(); }, delegate(Form dialog)
