@@ -198,26 +198,24 @@ namespace Selnodor.TangoDropBox
 		/// </summary>
 		private string GetProperRemotePath(string name)
 		{
-			string fullPath = "";		
-			string directory = _mainFolder;
+			string fullPath;
 
-			if (directory.EndsWith("/"))
-				fullPath = directory+name;
+			if (_mainFolder.EndsWith("/"))
+				fullPath = _mainFolder+name;
 			else
-				fullPath = directory+"/"+name;
+				fullPath = _mainFolder+"/"+name;
 
 			return fullPath;
 		}
 
 		private string GetProperRemotePath(string name, string path)
 		{
-			string fullPath = "";		
-			string directory = path;
+			string fullPath;
 
-			if (directory.EndsWith("/"))
-				fullPath = directory+name;
+			if (path.EndsWith("/"))
+				fullPath = path+name;
 			else
-				fullPath = directory+"/"+name;
+				fullPath = path+"/"+name;
 
 			return fullPath;
 		}
@@ -663,14 +661,14 @@ namespace Selnodor.TangoDropBox
 				{
 					// Adds the resumed offset so progress counts the whole file, e.g. 400 sent
 					// after offset 600 of 2000 gives 50 percent.
-					decimal count = ((decimal)e.BytesTransfered+(decimal)_remoteOffset)/(decimal)size;
+					decimal count = ((decimal)e.BytesTransfered+_remoteOffset)/size;
 
 					if (count > 1)
 					{
 						count = 1;
 					}
 
-					_dropBox.Percent = (int)((decimal)count * 100);
+					_dropBox.Percent = (int)(count * 100);
 				}
 			}
 		}
@@ -726,9 +724,9 @@ namespace Selnodor.TangoDropBox
 		private string GetExtension(string fileName)
 		{
 			string[] split = fileName.Split(new char[] {'.'});
-			string shortName = split[split.Length-1];
+			string extension = split[split.Length-1];
 			
-			return "."+shortName.ToLower();
+			return "."+extension.ToLower();
 		}
 
 		public bool Passive

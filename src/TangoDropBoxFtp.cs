@@ -110,7 +110,7 @@ namespace Selnodor.TangoDropBox
 							if(_account.Cipher == "Secure Only")
 								sslParameters.AllowedSuites				= (Rebex.Net.TlsCipherSuite)15001156;
 							else
-								sslParameters.AllowedSuites				= (Rebex.Net.TlsCipherSuite)2147483647;
+								sslParameters.AllowedSuites				= Rebex.Net.TlsCipherSuite.All;
 
 							if (_account.Protocol == "Both")
 								sslParameters.Version					= Rebex.Net.TlsVersion.Any;
@@ -213,27 +213,23 @@ namespace Selnodor.TangoDropBox
 
 		private string GetProperRemotePath(string name)
 		{
-			string newRemoteName = "";
-			
-			string tmp = this._mainFolder;
+			string newRemoteName;
 
-			if(tmp.EndsWith("/"))
-				newRemoteName = tmp + name;
+			if(this._mainFolder.EndsWith("/"))
+				newRemoteName = this._mainFolder + name;
 			else
-				newRemoteName = tmp + "/" + name;
+				newRemoteName = this._mainFolder + "/" + name;
 
 			return newRemoteName;
 		}
 		private string GetProperRemotePath(string name, string path)
 		{
-			string newRemoteName = "";
-			
-			string tmp = path;
+			string newRemoteName;
 
-			if(tmp.EndsWith("/"))
-				newRemoteName = tmp + name;
+			if(path.EndsWith("/"))
+				newRemoteName = path + name;
 			else
-				newRemoteName = tmp + "/" + name;
+				newRemoteName = path + "/" + name;
 
 			return newRemoteName;
 		}
@@ -296,12 +292,12 @@ namespace Selnodor.TangoDropBox
 			if(this._uploading)
 			{
 
-				UploadCreateDirInfo createDir = new UploadCreateDirInfo();
-				createDir.directory = false;
-				createDir.file = localFile;
-				createDir.remoteName = remoteName;
+				UploadCreateDirInfo uploadInfo = new UploadCreateDirInfo();
+				uploadInfo.directory = false;
+				uploadInfo.file = localFile;
+				uploadInfo.remoteName = remoteName;
 				
-				_uploads.Enqueue(createDir);
+				_uploads.Enqueue(uploadInfo);
 				return;
 			}
 			
@@ -621,11 +617,11 @@ namespace Selnodor.TangoDropBox
 				long fileSize = this._transferSize;
 				if(fileSize > 0)
 				{
-					decimal tmpPer = (decimal.Parse(e.BytesTransfered.ToString()) + decimal.Parse(this._remoteOffset.ToString())) / decimal.Parse(fileSize.ToString());
-					if(tmpPer > 1)
-						tmpPer = 1;
+					decimal fraction = ((decimal)e.BytesTransfered + this._remoteOffset) / fileSize;
+					if(fraction > 1)
+						fraction = 1;
 					
-					_dropBox.Percent = (int)(tmpPer * 100);
+					_dropBox.Percent = (int)(fraction * 100);
 				}
 			}
 		}
@@ -671,11 +667,11 @@ namespace Selnodor.TangoDropBox
 
 		private string GetExtension(string fileName)
 		{
-			string[] tmp = fileName.Split('.');
-			string good = tmp[tmp.Length - 1];
+			string[] parts = fileName.Split('.');
+			string extension = parts[parts.Length - 1];
 			
 
-			return "." + good.ToLower();
+			return "." + extension.ToLower();
 		}
 
 		public bool Passive
