@@ -33,7 +33,7 @@ namespace Selnodor.TangoDropBox
 			Region wholeRegion = null;
 
 			// Holds region strip as we add/dif the strip to/from region.
-			Region r = new Region();
+			Region strip;
 
 			// Set color to chroma color.
 			Color chromaColor = skinBmp.GetPixel(0, 0);
@@ -58,14 +58,14 @@ namespace Selnodor.TangoDropBox
 							inside = false;
 
 							// And take the region we found and add it to our return variable.
-							r = new Region(new Rectangle(insideStart, y, x - insideStart, 1));
+							strip = new Region(new Rectangle(insideStart, y, x - insideStart, 1));
 							
 							// The first strip becomes the accumulator, and later strips are merged
 							// into it.
 							if (wholeRegion == null)
-								wholeRegion = r;
+								wholeRegion = strip;
 							else
-								wholeRegion.Union(r);
+								wholeRegion.Union(strip);
 						}
 					}
 					else if (inside == false)
@@ -83,12 +83,12 @@ namespace Selnodor.TangoDropBox
 				{
 					// Resetting here stops a strip from carrying over into the next scanline.
 					inside = false;
-					r = new Region(new Rectangle(insideStart, y, skinBmp.Width - insideStart, 1));
+					strip = new Region(new Rectangle(insideStart, y, skinBmp.Width - insideStart, 1));
 
 					if (wholeRegion == null)
-						wholeRegion = r;
+						wholeRegion = strip;
 					else
-						wholeRegion.Union(r);
+						wholeRegion.Union(strip);
 				}
 			}
 
@@ -111,11 +111,11 @@ namespace Selnodor.TangoDropBox
 		public TlsCertificateAcceptance Verify(TlsSocket socket, string commonName, CertificateChain certificateChain)
 		{
 			// A chain that validates is accepted with no dialog and no cache lookup.
-			ValidationResult ok = certificateChain.Validate(commonName, ValidationOptions.None);
-			if( ok.Valid == true )
+			ValidationResult validation = certificateChain.Validate(commonName, ValidationOptions.None);
+			if( validation.Valid )
 				return TlsCertificateAcceptance.Accept;
 			
-			ValidationStatus status = ok.Status;
+			ValidationStatus status = validation.Status;
 
 			ValidationStatus[] statuses = (ValidationStatus[])Enum.GetValues( typeof( ValidationStatus ) );
 			
@@ -127,7 +127,7 @@ namespace Selnodor.TangoDropBox
 				{
 					// Clearing the bit stops a later enum value that shares it from being reported
 					// again. This leaves status unusable for the rejection mapping below, which
-					// reads ok.Status instead.
+					// reads validation.Status instead.
 					status ^= statuses[i];
 					
 					string statusDetails;
@@ -157,7 +157,7 @@ namespace Selnodor.TangoDropBox
 							break;
 						case ValidationStatus.UnknownError:
 							// The error code is shown in hexadecimal.
-							statusDetails = String.Format("Error {0:x} encountered while validating server's certificate.", ok.ErrorCode);
+							statusDetails = String.Format("Error {0:x} encountered while validating server's certificate.", validation.ErrorCode);
 							break;
 						default:
 							statusDetails = statuses[i].ToString();
@@ -199,22 +199,22 @@ namespace Selnodor.TangoDropBox
 			}
 
 			// reject the certificate
-			if ((ok.Status & ValidationStatus.TimeNotValid) != 0)
+			if ((validation.Status & ValidationStatus.TimeNotValid) != 0)
 			{
 				// expired
 				return TlsCertificateAcceptance.Expired;
 			}
-			else if ((ok.Status & ValidationStatus.Revoked) != 0)
+			else if ((validation.Status & ValidationStatus.Revoked) != 0)
 			{
 				// revoked
 				return TlsCertificateAcceptance.Revoked;
 			}
-			else if ((ok.Status & (ValidationStatus.UnknownCA | ValidationStatus.RootNotTrusted | ValidationStatus.IncompleteChain)) != 0)
+			else if ((validation.Status & (ValidationStatus.UnknownCA | ValidationStatus.RootNotTrusted | ValidationStatus.IncompleteChain)) != 0)
 			{
 				// issuer unknown
 				return TlsCertificateAcceptance.UnknownAuthority;
 			}
-			else if ((ok.Status & (ValidationStatus.Malformed | ValidationStatus.UnknownError)) != 0)
+			else if ((validation.Status & (ValidationStatus.Malformed | ValidationStatus.UnknownError)) != 0)
 			{
 				// not a certificate
 				return TlsCertificateAcceptance.Other;
