@@ -44,8 +44,8 @@ namespace Selnodor.TangoDropBox
 												  new Bitmap(this.GetType(), "upfolderClick.png"),
 												  new Bitmap(this.GetType(), "upfolderOver.png"),
 												  "upFolder", true, new ClickEvent(this.button_click) );
-			int height = BUTTON_TOP_BUFFER;
-			this.upFolderButton.Location = new Point(BUTTON_LEFT_BUFFER, height);
+			int top = BUTTON_TOP_BUFFER;
+			this.upFolderButton.Location = new Point(BUTTON_LEFT_BUFFER, top);
 			this.Controls.Add(this.upFolderButton);
 
 			this.refreshButton = new TangoButton(new Bitmap(this.GetType(), "refreshActive.png"),
@@ -54,8 +54,8 @@ namespace Selnodor.TangoDropBox
 												 new Bitmap(this.GetType(), "refreshOver.png"),
 												 "refresh", true, new ClickEvent(this.button_click) );
 			// Each button sits below the previous one with a 12-pixel gap. The first is at y = 20.
-			height = height + this.upFolderButton.Height + BUTTON_BETWEEN_BUFFER;
-			this.refreshButton.Location = new Point(BUTTON_LEFT_BUFFER, height);
+			top = top + this.upFolderButton.Height + BUTTON_BETWEEN_BUFFER;
+			this.refreshButton.Location = new Point(BUTTON_LEFT_BUFFER, top);
 			this.Controls.Add(this.refreshButton);
 
 			this.newFolderButton = new TangoButton(new Bitmap(this.GetType(), "newfolderActive.png"),
@@ -63,8 +63,8 @@ namespace Selnodor.TangoDropBox
 												   new Bitmap(this.GetType(), "newfolderClick.png"),
 												   new Bitmap(this.GetType(), "newfolderOver.png"),
 												   "newFolder", true, new ClickEvent(this.button_click) );
-			height = height + this.refreshButton.Height + BUTTON_BETWEEN_BUFFER;
-			this.newFolderButton.Location = new Point(BUTTON_LEFT_BUFFER, height);
+			top = top + this.refreshButton.Height + BUTTON_BETWEEN_BUFFER;
+			this.newFolderButton.Location = new Point(BUTTON_LEFT_BUFFER, top);
 			this.Controls.Add(this.newFolderButton);
 
 			this.adButton = new TangoButton(TangoNotifyForm.AdLoader.BrowseButtonInfo.Active,
@@ -129,15 +129,15 @@ namespace Selnodor.TangoDropBox
 			header.FolderName = this.path;
 			FtpList list = ftp.GetList();
 			this.browserView.Items.Clear();
-			foreach(FtpItem aItem in list)
+			foreach(FtpItem item in list)
 			{
 				// Only folders are listed, because only a folder can be chosen.
-				if(aItem.IsDirectory)
+				if(item.IsDirectory)
 				{
-					ListViewItem subItem = new ListViewItem(aItem.Name, 0);
-					subItem.SubItems.Add("File Folder");
-					subItem.SubItems.Add(aItem.Modified.ToString());
-					this.browserView.Items.Add(subItem);
+					ListViewItem listItem = new ListViewItem(item.Name, 0);
+					listItem.SubItems.Add("File Folder");
+					listItem.SubItems.Add(item.Modified.ToString());
+					this.browserView.Items.Add(listItem);
 				}
 			}
 			CheckUpFolder();
