@@ -15,8 +15,8 @@ namespace Selnodor.TangoDropBox
 	/// </summary>
 	public class SettingsView : System.Windows.Forms.UserControl
 	{
-        private Font normalFont = new Font("Arial", (float)9.75, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
-        private Font hiddenFont = new Font("Wingdings", (float)9.75, FontStyle.Bold, GraphicsUnit.Point, ((byte)(2)));
+        private Font normalFont = new Font("Arial", 9.75F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+        private Font hiddenFont = new Font("Wingdings", 9.75F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(2)));
         private Pen borderPen = new Pen(new SolidBrush(Color.Black), 1);
         private bool saved = true;
 		private Button browseButton;
@@ -25,8 +25,8 @@ namespace Selnodor.TangoDropBox
 		private Button saveButton;
 		private Label opacityLabel;
 		private Label sizeLabel;
-		private Label label3;
-		private Label label2;
+		private Label opacityCaptionLabel;
+		private Label sizeCaptionLabel;
 		private System.Windows.Forms.TrackBar _opacityTrackBar;
 		private System.Windows.Forms.TrackBar _sizeTrackBar;
         private TextBox folder;
@@ -36,7 +36,7 @@ namespace Selnodor.TangoDropBox
 		private TextBox address;
 		private TextBox nickName;
 		private CheckBox SavePasswordCheckBox;
-		private Label label1;
+		private Label folderLabel;
 		private Label SavePasswordLabel;
 		private Label portLabel;
 		private Label passwordLabel;
@@ -49,20 +49,20 @@ namespace Selnodor.TangoDropBox
         private TangoNotifyForm mainForm;
         private TangoDropBoxAccountManager accountManager;
         private TangoAccountDialog accountsDialog;
-        private Label label4;
-        private Label label7;
-        private Label label8;
+        private Label autoStartLabel;
+        private Label topLineLabel;
+        private Label bottomLineLabel;
         private TangoDropBoxAccount editingAccount;
         private CheckBox autoStartCheckBox;
         private CheckBox stayOnTopCheckBox;
         private Label stayOnTopLabel;
         private Label lockPositionLabel;
         private CheckBox lockPositionCheckBox;
-        private Button button1;
-        private Label label5;
+        private Button clearButton;
+        private Label secureLabel;
         private Button secureOptionsButton;
         private CheckBox secureCheckBox;
-        private Label label6;
+        private Label soundLabel;
         private CheckBox soundCheckBox;
         private PictureBox securityPictureBox;
         private SecureOptionsDialog secureOptionsDialog = new SecureOptionsDialog();
@@ -139,8 +139,8 @@ namespace Selnodor.TangoDropBox
             this.saveButton = new System.Windows.Forms.Button();
             this.opacityLabel = new System.Windows.Forms.Label();
             this.sizeLabel = new System.Windows.Forms.Label();
-            this.label3 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.opacityCaptionLabel = new System.Windows.Forms.Label();
+            this.sizeCaptionLabel = new System.Windows.Forms.Label();
             this.folder = new System.Windows.Forms.TextBox();
             this.port = new System.Windows.Forms.TextBox();
             this.password = new System.Windows.Forms.TextBox();
@@ -148,7 +148,7 @@ namespace Selnodor.TangoDropBox
             this.address = new System.Windows.Forms.TextBox();
             this.nickName = new System.Windows.Forms.TextBox();
             this.SavePasswordCheckBox = new System.Windows.Forms.CheckBox();
-            this.label1 = new System.Windows.Forms.Label();
+            this.folderLabel = new System.Windows.Forms.Label();
             this.SavePasswordLabel = new System.Windows.Forms.Label();
             this.portLabel = new System.Windows.Forms.Label();
             this.passwordLabel = new System.Windows.Forms.Label();
@@ -160,16 +160,16 @@ namespace Selnodor.TangoDropBox
             this.autoStartCheckBox = new System.Windows.Forms.CheckBox();
             this.stayOnTopCheckBox = new System.Windows.Forms.CheckBox();
             this.lockPositionCheckBox = new System.Windows.Forms.CheckBox();
-            this.label4 = new System.Windows.Forms.Label();
+            this.autoStartLabel = new System.Windows.Forms.Label();
             this.stayOnTopLabel = new System.Windows.Forms.Label();
             this.lockPositionLabel = new System.Windows.Forms.Label();
-            this.label7 = new System.Windows.Forms.Label();
-            this.label8 = new System.Windows.Forms.Label();
-            this.button1 = new System.Windows.Forms.Button();
+            this.topLineLabel = new System.Windows.Forms.Label();
+            this.bottomLineLabel = new System.Windows.Forms.Label();
+            this.clearButton = new System.Windows.Forms.Button();
             this.secureOptionsButton = new System.Windows.Forms.Button();
-            this.label5 = new System.Windows.Forms.Label();
+            this.secureLabel = new System.Windows.Forms.Label();
             this.secureCheckBox = new System.Windows.Forms.CheckBox();
-            this.label6 = new System.Windows.Forms.Label();
+            this.soundLabel = new System.Windows.Forms.Label();
             this.soundCheckBox = new System.Windows.Forms.CheckBox();
             this.securityPictureBox = new System.Windows.Forms.PictureBox();
             ((System.ComponentModel.ISupportInitialize)(this.OpacityTrackBar)).BeginInit();
@@ -185,8 +185,8 @@ namespace Selnodor.TangoDropBox
             this.browseButton.Size = new System.Drawing.Size(58, 23);
             this.browseButton.TabIndex = 62;
             this.browseButton.Text = "Browse";
-            this.browseButton.MouseMove += new System.Windows.Forms.MouseEventHandler(this.label1_MouseMove);
-            this.browseButton.MouseLeave += new System.EventHandler(this.label1_MouseLeave);
+            this.browseButton.MouseMove += new System.Windows.Forms.MouseEventHandler(this.folderLabel_MouseMove);
+            this.browseButton.MouseLeave += new System.EventHandler(this.folderLabel_MouseLeave);
             // 
             // proxyButton
             // 
@@ -250,31 +250,31 @@ namespace Selnodor.TangoDropBox
             this.sizeLabel.Text = "128";
             this.sizeLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // label3
+            // opacityCaptionLabel
             // 
-            this.label3.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-            this.label3.BackColor = System.Drawing.Color.Transparent;
-            this.label3.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label3.ForeColor = System.Drawing.Color.Gray;
-            this.label3.Location = new System.Drawing.Point(10, 388);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(62, 20);
-            this.label3.TabIndex = 56;
-            this.label3.Text = "Opacity:";
-            this.label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.opacityCaptionLabel.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
+            this.opacityCaptionLabel.BackColor = System.Drawing.Color.Transparent;
+            this.opacityCaptionLabel.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.opacityCaptionLabel.ForeColor = System.Drawing.Color.Gray;
+            this.opacityCaptionLabel.Location = new System.Drawing.Point(10, 388);
+            this.opacityCaptionLabel.Name = "opacityCaptionLabel";
+            this.opacityCaptionLabel.Size = new System.Drawing.Size(62, 20);
+            this.opacityCaptionLabel.TabIndex = 56;
+            this.opacityCaptionLabel.Text = "Opacity:";
+            this.opacityCaptionLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
-            // label2
+            // sizeCaptionLabel
             // 
-            this.label2.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-            this.label2.BackColor = System.Drawing.Color.Transparent;
-            this.label2.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label2.ForeColor = System.Drawing.Color.Gray;
-            this.label2.Location = new System.Drawing.Point(34, 332);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(37, 20);
-            this.label2.TabIndex = 55;
-            this.label2.Text = "Size:";
-            this.label2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.sizeCaptionLabel.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
+            this.sizeCaptionLabel.BackColor = System.Drawing.Color.Transparent;
+            this.sizeCaptionLabel.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.sizeCaptionLabel.ForeColor = System.Drawing.Color.Gray;
+            this.sizeCaptionLabel.Location = new System.Drawing.Point(34, 332);
+            this.sizeCaptionLabel.Name = "sizeCaptionLabel";
+            this.sizeCaptionLabel.Size = new System.Drawing.Size(37, 20);
+            this.sizeCaptionLabel.TabIndex = 55;
+            this.sizeCaptionLabel.Text = "Size:";
+            this.sizeCaptionLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // _opacityTrackBar
             // 
@@ -320,8 +320,8 @@ namespace Selnodor.TangoDropBox
             this.folder.Size = new System.Drawing.Size(182, 22);
             this.folder.TabIndex = 53;
             this.folder.Text = "";
-            this.folder.MouseMove += new System.Windows.Forms.MouseEventHandler(this.label1_MouseMove);
-            this.folder.MouseLeave += new System.EventHandler(this.label1_MouseLeave);
+            this.folder.MouseMove += new System.Windows.Forms.MouseEventHandler(this.folderLabel_MouseMove);
+            this.folder.MouseLeave += new System.EventHandler(this.folderLabel_MouseLeave);
             // 
             // port
             // 
@@ -405,20 +405,20 @@ namespace Selnodor.TangoDropBox
             this.SavePasswordCheckBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.password_MouseMove);
             this.SavePasswordCheckBox.MouseLeave += new System.EventHandler(this.password_MouseLeave);
             // 
-            // label1
+            // folderLabel
             // 
-            this.label1.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.label1.BackColor = System.Drawing.Color.Transparent;
-            this.label1.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label1.ForeColor = System.Drawing.Color.Gray;
-            this.label1.Location = new System.Drawing.Point(32, 230);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(100, 20);
-            this.label1.TabIndex = 52;
-            this.label1.Text = "Folder Path:";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.label1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.label1_MouseMove);
-            this.label1.MouseLeave += new System.EventHandler(this.label1_MouseLeave);
+            this.folderLabel.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.folderLabel.BackColor = System.Drawing.Color.Transparent;
+            this.folderLabel.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.folderLabel.ForeColor = System.Drawing.Color.Gray;
+            this.folderLabel.Location = new System.Drawing.Point(32, 230);
+            this.folderLabel.Name = "folderLabel";
+            this.folderLabel.Size = new System.Drawing.Size(100, 20);
+            this.folderLabel.TabIndex = 52;
+            this.folderLabel.Text = "Folder Path:";
+            this.folderLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.folderLabel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.folderLabel_MouseMove);
+            this.folderLabel.MouseLeave += new System.EventHandler(this.folderLabel_MouseLeave);
             // 
             // SavePasswordLabel
             // 
@@ -542,8 +542,8 @@ namespace Selnodor.TangoDropBox
             this.autoStartCheckBox.Name = "autoStartCheckBox";
             this.autoStartCheckBox.Size = new System.Drawing.Size(14, 16);
             this.autoStartCheckBox.TabIndex = 65;
-            this.autoStartCheckBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.label4_MouseMove);
-            this.autoStartCheckBox.MouseLeave += new System.EventHandler(this.label4_MouseLeave);
+            this.autoStartCheckBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.autoStartLabel_MouseMove);
+            this.autoStartCheckBox.MouseLeave += new System.EventHandler(this.autoStartLabel_MouseLeave);
             this.autoStartCheckBox.CheckedChanged += new System.EventHandler(this.autoStartCheckBox_CheckedChanged);
             // 
             // stayOnTopCheckBox
@@ -572,19 +572,19 @@ namespace Selnodor.TangoDropBox
             this.lockPositionCheckBox.MouseLeave += new System.EventHandler(this.lockPositionCheckBox_MouseLeave);
             this.lockPositionCheckBox.CheckedChanged += new System.EventHandler(this.lockPositionCheckBox_CheckedChanged);
             // 
-            // label4
+            // autoStartLabel
             // 
-            this.label4.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-            this.label4.BackColor = System.Drawing.Color.Transparent;
-            this.label4.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label4.Location = new System.Drawing.Point(414, 322);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(130, 16);
-            this.label4.TabIndex = 68;
-            this.label4.Text = "Autostart";
-            this.label4.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.label4.MouseMove += new System.Windows.Forms.MouseEventHandler(this.label4_MouseMove);
-            this.label4.MouseLeave += new System.EventHandler(this.label4_MouseLeave);
+            this.autoStartLabel.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
+            this.autoStartLabel.BackColor = System.Drawing.Color.Transparent;
+            this.autoStartLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.autoStartLabel.Location = new System.Drawing.Point(414, 322);
+            this.autoStartLabel.Name = "autoStartLabel";
+            this.autoStartLabel.Size = new System.Drawing.Size(130, 16);
+            this.autoStartLabel.TabIndex = 68;
+            this.autoStartLabel.Text = "Autostart";
+            this.autoStartLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.autoStartLabel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.autoStartLabel_MouseMove);
+            this.autoStartLabel.MouseLeave += new System.EventHandler(this.autoStartLabel_MouseLeave);
             // 
             // stayOnTopLabel
             // 
@@ -614,35 +614,35 @@ namespace Selnodor.TangoDropBox
             this.lockPositionLabel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.lockPositionCheckBox_MouseMove);
             this.lockPositionLabel.MouseLeave += new System.EventHandler(this.lockPositionCheckBox_MouseLeave);
             // 
-            // label7
+            // topLineLabel
             // 
-            this.label7.Anchor = System.Windows.Forms.AnchorStyles.Top;
-            this.label7.BackColor = System.Drawing.Color.Gray;
-            this.label7.Location = new System.Drawing.Point(-6, 86);
-            this.label7.Name = "label7";
-            this.label7.Size = new System.Drawing.Size(598, 1);
-            this.label7.TabIndex = 71;
+            this.topLineLabel.Anchor = System.Windows.Forms.AnchorStyles.Top;
+            this.topLineLabel.BackColor = System.Drawing.Color.Gray;
+            this.topLineLabel.Location = new System.Drawing.Point(-6, 86);
+            this.topLineLabel.Name = "topLineLabel";
+            this.topLineLabel.Size = new System.Drawing.Size(598, 1);
+            this.topLineLabel.TabIndex = 71;
             // 
-            // label8
+            // bottomLineLabel
             // 
-            this.label8.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-            this.label8.BackColor = System.Drawing.Color.Gray;
-            this.label8.Location = new System.Drawing.Point(-6, 304);
-            this.label8.Name = "label8";
-            this.label8.Size = new System.Drawing.Size(598, 1);
-            this.label8.TabIndex = 72;
+            this.bottomLineLabel.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
+            this.bottomLineLabel.BackColor = System.Drawing.Color.Gray;
+            this.bottomLineLabel.Location = new System.Drawing.Point(-6, 304);
+            this.bottomLineLabel.Name = "bottomLineLabel";
+            this.bottomLineLabel.Size = new System.Drawing.Size(598, 1);
+            this.bottomLineLabel.TabIndex = 72;
             // 
-            // button1
+            // clearButton
             // 
-            this.button1.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.button1.FlatStyle = System.Windows.Forms.FlatStyle.System;
-            this.button1.Location = new System.Drawing.Point(434, 192);
-            this.button1.Name = "button1";
-            this.button1.TabIndex = 74;
-            this.button1.Text = "Clear";
-            this.button1.Click += new System.EventHandler(this.button1_Click);
-            this.button1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.button1_MouseMove);
-            this.button1.MouseLeave += new System.EventHandler(this.button1_MouseLeave);
+            this.clearButton.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.clearButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
+            this.clearButton.Location = new System.Drawing.Point(434, 192);
+            this.clearButton.Name = "clearButton";
+            this.clearButton.TabIndex = 74;
+            this.clearButton.Text = "Clear";
+            this.clearButton.Click += new System.EventHandler(this.clearButton_Click);
+            this.clearButton.MouseMove += new System.Windows.Forms.MouseEventHandler(this.clearButton_MouseMove);
+            this.clearButton.MouseLeave += new System.EventHandler(this.clearButton_MouseLeave);
             // 
             // secureOptionsButton
             // 
@@ -654,25 +654,25 @@ namespace Selnodor.TangoDropBox
             this.secureOptionsButton.Size = new System.Drawing.Size(112, 23);
             this.secureOptionsButton.TabIndex = 75;
             this.secureOptionsButton.Text = "Secure Options";
-            this.secureOptionsButton.Click += new System.EventHandler(this.button2_Click);
-            this.secureOptionsButton.MouseMove += new System.Windows.Forms.MouseEventHandler(this.secureOptionsButton_MouseMove_1);
-            this.secureOptionsButton.MouseLeave += new System.EventHandler(this.secureOptionsButton_MouseLeave_1);
+            this.secureOptionsButton.Click += new System.EventHandler(this.secureOptionsButton_Click);
+            this.secureOptionsButton.MouseMove += new System.Windows.Forms.MouseEventHandler(this.secureOptionsButton_MouseMove);
+            this.secureOptionsButton.MouseLeave += new System.EventHandler(this.secureOptionsButton_MouseLeave);
             // 
-            // label5
+            // secureLabel
             // 
-            this.label5.Anchor = System.Windows.Forms.AnchorStyles.None;
-            this.label5.BackColor = System.Drawing.Color.Transparent;
-            this.label5.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label5.ForeColor = System.Drawing.Color.Gray;
-            this.label5.Location = new System.Drawing.Point(14, 268);
-            this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size(118, 20);
-            this.label5.TabIndex = 76;
-            this.label5.Text = "Secure Transfer:";
-            this.label5.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.label5.Click += new System.EventHandler(this.label5_Click);
-            this.label5.MouseMove += new System.Windows.Forms.MouseEventHandler(this.secureOptionsButton_MouseMove);
-            this.label5.MouseLeave += new System.EventHandler(this.secureOptionsButton_MouseLeave);
+            this.secureLabel.Anchor = System.Windows.Forms.AnchorStyles.None;
+            this.secureLabel.BackColor = System.Drawing.Color.Transparent;
+            this.secureLabel.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.secureLabel.ForeColor = System.Drawing.Color.Gray;
+            this.secureLabel.Location = new System.Drawing.Point(14, 268);
+            this.secureLabel.Name = "secureLabel";
+            this.secureLabel.Size = new System.Drawing.Size(118, 20);
+            this.secureLabel.TabIndex = 76;
+            this.secureLabel.Text = "Secure Transfer:";
+            this.secureLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.secureLabel.Click += new System.EventHandler(this.secureLabel_Click);
+            this.secureLabel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.secureCheckBox_MouseMove);
+            this.secureLabel.MouseLeave += new System.EventHandler(this.secureCheckBox_MouseLeave);
             // 
             // secureCheckBox
             // 
@@ -685,23 +685,23 @@ namespace Selnodor.TangoDropBox
             this.secureCheckBox.Size = new System.Drawing.Size(13, 13);
             this.secureCheckBox.TabIndex = 77;
             this.secureCheckBox.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-            this.secureCheckBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.secureOptionsButton_MouseMove);
-            this.secureCheckBox.MouseLeave += new System.EventHandler(this.secureOptionsButton_MouseLeave);
+            this.secureCheckBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.secureCheckBox_MouseMove);
+            this.secureCheckBox.MouseLeave += new System.EventHandler(this.secureCheckBox_MouseLeave);
             this.secureCheckBox.CheckedChanged += new System.EventHandler(this.secureCheckBox_CheckedChanged);
             // 
-            // label6
+            // soundLabel
             // 
-            this.label6.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-            this.label6.BackColor = System.Drawing.Color.Transparent;
-            this.label6.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label6.Location = new System.Drawing.Point(414, 390);
-            this.label6.Name = "label6";
-            this.label6.Size = new System.Drawing.Size(84, 16);
-            this.label6.TabIndex = 78;
-            this.label6.Text = "Sound";
-            this.label6.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
-            this.label6.MouseEnter += new System.EventHandler(this.label6_MouseEnter);
-            this.label6.MouseLeave += new System.EventHandler(this.label6_MouseLeave);
+            this.soundLabel.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
+            this.soundLabel.BackColor = System.Drawing.Color.Transparent;
+            this.soundLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.soundLabel.Location = new System.Drawing.Point(414, 390);
+            this.soundLabel.Name = "soundLabel";
+            this.soundLabel.Size = new System.Drawing.Size(84, 16);
+            this.soundLabel.TabIndex = 78;
+            this.soundLabel.Text = "Sound";
+            this.soundLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.soundLabel.MouseEnter += new System.EventHandler(this.soundLabel_MouseEnter);
+            this.soundLabel.MouseLeave += new System.EventHandler(this.soundLabel_MouseLeave);
             // 
             // soundCheckBox
             // 
@@ -711,8 +711,8 @@ namespace Selnodor.TangoDropBox
             this.soundCheckBox.Name = "soundCheckBox";
             this.soundCheckBox.Size = new System.Drawing.Size(14, 16);
             this.soundCheckBox.TabIndex = 79;
-            this.soundCheckBox.MouseEnter += new System.EventHandler(this.label6_MouseEnter);
-            this.soundCheckBox.MouseLeave += new System.EventHandler(this.label6_MouseLeave);
+            this.soundCheckBox.MouseEnter += new System.EventHandler(this.soundLabel_MouseEnter);
+            this.soundCheckBox.MouseLeave += new System.EventHandler(this.soundLabel_MouseLeave);
             this.soundCheckBox.CheckedChanged += new System.EventHandler(this.soundCheckBox_CheckedChanged);
             // 
             // securityPictureBox
@@ -725,24 +725,24 @@ namespace Selnodor.TangoDropBox
             this.securityPictureBox.Size = new System.Drawing.Size(18, 21);
             this.securityPictureBox.TabIndex = 80;
             this.securityPictureBox.TabStop = false;
-            this.securityPictureBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.secureOptionsButton_MouseMove);
-            this.securityPictureBox.MouseLeave += new System.EventHandler(this.secureOptionsButton_MouseLeave);
+            this.securityPictureBox.MouseMove += new System.Windows.Forms.MouseEventHandler(this.secureCheckBox_MouseMove);
+            this.securityPictureBox.MouseLeave += new System.EventHandler(this.secureCheckBox_MouseLeave);
             // 
             // SettingsView
             // 
             this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
             this.Controls.Add(this.securityPictureBox);
-            this.Controls.Add(this.label6);
+            this.Controls.Add(this.soundLabel);
             this.Controls.Add(this.soundCheckBox);
             this.Controls.Add(this.secureCheckBox);
-            this.Controls.Add(this.label5);
+            this.Controls.Add(this.secureLabel);
             this.Controls.Add(this.secureOptionsButton);
-            this.Controls.Add(this.button1);
-            this.Controls.Add(this.label8);
-            this.Controls.Add(this.label7);
+            this.Controls.Add(this.clearButton);
+            this.Controls.Add(this.bottomLineLabel);
+            this.Controls.Add(this.topLineLabel);
             this.Controls.Add(this.lockPositionLabel);
             this.Controls.Add(this.stayOnTopLabel);
-            this.Controls.Add(this.label4);
+            this.Controls.Add(this.autoStartLabel);
             this.Controls.Add(this.lockPositionCheckBox);
             this.Controls.Add(this.stayOnTopCheckBox);
             this.Controls.Add(this.autoStartCheckBox);
@@ -754,8 +754,8 @@ namespace Selnodor.TangoDropBox
             this.Controls.Add(this.saveButton);
             this.Controls.Add(this.opacityLabel);
             this.Controls.Add(this.sizeLabel);
-            this.Controls.Add(this.label3);
-            this.Controls.Add(this.label2);
+            this.Controls.Add(this.opacityCaptionLabel);
+            this.Controls.Add(this.sizeCaptionLabel);
             this.Controls.Add(this.OpacityTrackBar);
             this.Controls.Add(this.SizeTrackBar);
             this.Controls.Add(this.folder);
@@ -765,7 +765,7 @@ namespace Selnodor.TangoDropBox
             this.Controls.Add(this.address);
             this.Controls.Add(this.nickName);
             this.Controls.Add(this.SavePasswordCheckBox);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.folderLabel);
             this.Controls.Add(this.SavePasswordLabel);
             this.Controls.Add(this.portLabel);
             this.Controls.Add(this.passwordLabel);
@@ -893,7 +893,7 @@ namespace Selnodor.TangoDropBox
 			{
 				// The slider range of 10 to 100 maps to opacity 0.1 to 1.0; for example, 55 gives
 				// 0.55.
-				mainForm.BoxOpacity = Convert.ToDouble(_opacityTrackBar.Value) / Convert.ToDouble(100);
+				mainForm.BoxOpacity = _opacityTrackBar.Value / 100.0;
 			}
 			opacityLabel.Text = _opacityTrackBar.Value.ToString() + "%";
 		}
@@ -1074,7 +1074,7 @@ namespace Selnodor.TangoDropBox
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void clearButton_Click(object sender, EventArgs e)
         {
             ResetAll();
             // Clearing the selection matches the form, which no longer refers to any account.
@@ -1512,12 +1512,12 @@ namespace Selnodor.TangoDropBox
             InfoText = "";
         }
 
-        private void label1_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void folderLabel_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             InfoText = "Enter the full folder path for this account. This is where your files with be uploaded to for this account. You can click \"Browse\" to select your folder path.";
         }
 
-        private void label1_MouseLeave(object sender, EventArgs e)
+        private void folderLabel_MouseLeave(object sender, EventArgs e)
         {
             InfoText = "";
         }
@@ -1572,22 +1572,22 @@ namespace Selnodor.TangoDropBox
             InfoText = "";
         }
 
-        private void button1_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void clearButton_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             InfoText = "Clear all of the Account Info fields.";
         }
 
-        private void button1_MouseLeave(object sender, EventArgs e)
+        private void clearButton_MouseLeave(object sender, EventArgs e)
         {
             InfoText = "";
         }
 
-        private void label4_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void autoStartLabel_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             InfoText = "Make DropBox starts when Windows starts.";
         }
 
-        private void label4_MouseLeave(object sender, EventArgs e)
+        private void autoStartLabel_MouseLeave(object sender, EventArgs e)
         {
             InfoText = "";
         }
@@ -1612,14 +1612,24 @@ namespace Selnodor.TangoDropBox
             InfoText = "";
         }
 
-        private void label6_MouseEnter(object sender, EventArgs e)
+        private void soundLabel_MouseEnter(object sender, EventArgs e)
         {
             InfoText = "Turn the sound on or off.";
         }
 
-        private void label6_MouseLeave(object sender, EventArgs e)
+        private void soundLabel_MouseLeave(object sender, EventArgs e)
         {
             InfoText = "";
+        }
+
+        private void secureCheckBox_MouseLeave(object sender, EventArgs e)
+        {
+            InfoText = "";
+        }
+
+        private void secureCheckBox_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
+        {
+            InfoText = "Turn on secure transfers";
         }
 
         private void secureOptionsButton_MouseLeave(object sender, EventArgs e)
@@ -1629,20 +1639,10 @@ namespace Selnodor.TangoDropBox
 
         private void secureOptionsButton_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            InfoText = "Turn on secure transfers";
-        }
-
-        private void secureOptionsButton_MouseLeave_1(object sender, EventArgs e)
-        {
-            InfoText = "";
-        }
-
-        private void secureOptionsButton_MouseMove_1(object sender, System.Windows.Forms.MouseEventArgs e)
-        {
             InfoText = "Open the advanced secure transfer settings";
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void secureOptionsButton_Click(object sender, EventArgs e)
         {
             if (editingAccount != null)
             {
@@ -1665,7 +1665,7 @@ namespace Selnodor.TangoDropBox
             saved = false;
         }
 
-        private void label5_Click(object sender, EventArgs e)
+        private void secureLabel_Click(object sender, EventArgs e)
         {
 
         }
@@ -1690,7 +1690,7 @@ namespace Selnodor.TangoDropBox
             }
             else
             {
-                if (secureCheckBox.Checked == true)
+                if (secureCheckBox.Checked)
                 {
                     // Unchecking re-enters this handler with Checked false, which does nothing, so
                     // the reset cannot loop. The upgrade dialog is offered instead.
