@@ -10,10 +10,10 @@ namespace Selnodor.TangoDropBox {
 
           public class ExportView : System.Windows.Forms.UserControl {
             private System.ComponentModel.Container components;
-            private System.Windows.Forms.Label label7;
-            private System.Windows.Forms.Label label8;
-            private System.Windows.Forms.Label label2;
-            private System.Windows.Forms.Label label1;
+            private System.Windows.Forms.Label topLineLabel;
+            private System.Windows.Forms.Label bottomLineLabel;
+            private System.Windows.Forms.Label lockedLabel;
+            private System.Windows.Forms.Label folderPathLabel;
             private System.Windows.Forms.Label addressLabel;
             private System.Windows.Forms.Label nickLabel;
             private Label InfoLabel;
@@ -26,7 +26,7 @@ namespace Selnodor.TangoDropBox {
             private System.Windows.Forms.Label NicknameLabel;
             private System.Windows.Forms.Label ServerLabel;
             private System.Windows.Forms.Label userLabel;
-            private System.Windows.Forms.Label pLabel;
+            private System.Windows.Forms.Label portCaptionLabel;
             private System.Windows.Forms.Label passLabel;
             private System.Windows.Forms.Label UsernameLabel;
             private System.Windows.Forms.Label PasswordLabel;
@@ -34,7 +34,7 @@ namespace Selnodor.TangoDropBox {
             private System.Windows.Forms.Label FolderLabel;
             private Font normalFont = new Font("Arial", 9.75F, FontStyle.Bold, GraphicsUnit.Point, ((System.Byte)(0)));
             private Font hiddenFont = new Font("Wingdings", 9.75F, FontStyle.Bold, GraphicsUnit.Point, 	((System.Byte)(2)));
-            private TangoExportButton tangoExportButton1;
+            private TangoExportButton exportButton;
             private ExportDropDown NicknameDropDown;
             private CheckBox lockedCheckBox;
             public ExportView() {
@@ -89,8 +89,8 @@ namespace Selnodor.TangoDropBox {
                 FolderLabel.Text = "";
               }
 
-              tangoExportButton1.Active = true;
-              tangoExportButton1.Multi = exportingAccounts.Count > 1;
+              exportButton.Active = true;
+              exportButton.Multi = exportingAccounts.Count > 1;
             }
 
             private void FillBoxes(TangoDropBoxAccount account) {
@@ -137,11 +137,11 @@ namespace Selnodor.TangoDropBox {
             /// becomes "lll", drawn in whatever font the label has (hiddenFont when locked).
             /// </summary>
             private string MakeDots(string s) {
-              string r = "";
+              string dots = "";
               for(int i=0;i<s.Length;i++) {
-                r+="l";
+                dots+="l";
               }
-              return r;
+              return dots;
             }
 
             public void RemoveExportAccount(int index) {
@@ -152,10 +152,10 @@ namespace Selnodor.TangoDropBox {
                 ClearLabels();
               }
               if(exportingAccounts.Count==1) {
-                tangoExportButton1.Multi = false; 
+                exportButton.Multi = false; 
                 FillBoxes((TangoDropBoxAccount)accountManager.Accounts[(int)exportingAccounts[0]]); 
               }
-              tangoExportButton1.Active = exportingAccounts.Count>0;
+              exportButton.Active = exportingAccounts.Count>0;
             }
 
             public void ClearLabels() {
@@ -171,7 +171,7 @@ namespace Selnodor.TangoDropBox {
               lockedCheckBox.Checked = true;
 
               exportingAccounts.Clear();
-              tangoExportButton1.Active = false;
+              exportButton.Active = false;
             }
 
             public TangoNotifyForm MainForm {
@@ -221,17 +221,17 @@ namespace Selnodor.TangoDropBox {
             /// 
             private void InitializeComponent() {
               System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(ExportView));
-              this.label1 = new System.Windows.Forms.Label();
-              this.pLabel = new System.Windows.Forms.Label();
+              this.folderPathLabel = new System.Windows.Forms.Label();
+              this.portCaptionLabel = new System.Windows.Forms.Label();
               this.passLabel = new System.Windows.Forms.Label();
               this.userLabel = new System.Windows.Forms.Label();
               this.addressLabel = new System.Windows.Forms.Label();
               this.nickLabel = new System.Windows.Forms.Label();
               this.InfoLabel = new System.Windows.Forms.Label();
               this.LogoPictureBox = new System.Windows.Forms.PictureBox();
-              this.label7 = new System.Windows.Forms.Label();
-              this.label8 = new System.Windows.Forms.Label();
-              this.label2 = new System.Windows.Forms.Label();
+              this.topLineLabel = new System.Windows.Forms.Label();
+              this.bottomLineLabel = new System.Windows.Forms.Label();
+              this.lockedLabel = new System.Windows.Forms.Label();
               this.NicknameLabel = new System.Windows.Forms.Label();
               this.ServerLabel = new System.Windows.Forms.Label();
               this.UsernameLabel = new System.Windows.Forms.Label();
@@ -239,38 +239,38 @@ namespace Selnodor.TangoDropBox {
               this.PortLabel = new System.Windows.Forms.Label();
               this.FolderLabel = new System.Windows.Forms.Label();
               this.lockedCheckBox = new System.Windows.Forms.CheckBox();
-              this.tangoExportButton1 = new TangoExportButton();
+              this.exportButton = new TangoExportButton();
               this.SuspendLayout();
               // 
-              // label1
+              // folderPathLabel
               // 
-              this.label1.Anchor = System.Windows.Forms.AnchorStyles.None;
-              this.label1.BackColor = System.Drawing.Color.Transparent;
-              this.label1.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-              this.label1.ForeColor = System.Drawing.Color.Gray;
-              this.label1.Location = new System.Drawing.Point(32, 230);
-              this.label1.Name = "label1";
-              this.label1.Size = new System.Drawing.Size(100, 20);
-              this.label1.TabIndex = 52;
-              this.label1.Text = "Folder Path:";
-              this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-              this.label1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.userLabel_MouseMove);
-              this.label1.MouseLeave += new System.EventHandler(this.userLabel_MouseLeave);
+              this.folderPathLabel.Anchor = System.Windows.Forms.AnchorStyles.None;
+              this.folderPathLabel.BackColor = System.Drawing.Color.Transparent;
+              this.folderPathLabel.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+              this.folderPathLabel.ForeColor = System.Drawing.Color.Gray;
+              this.folderPathLabel.Location = new System.Drawing.Point(32, 230);
+              this.folderPathLabel.Name = "folderPathLabel";
+              this.folderPathLabel.Size = new System.Drawing.Size(100, 20);
+              this.folderPathLabel.TabIndex = 52;
+              this.folderPathLabel.Text = "Folder Path:";
+              this.folderPathLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+              this.folderPathLabel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.userLabel_MouseMove);
+              this.folderPathLabel.MouseLeave += new System.EventHandler(this.userLabel_MouseLeave);
               // 
-              // pLabel
+              // portCaptionLabel
               // 
-              this.pLabel.Anchor = System.Windows.Forms.AnchorStyles.None;
-              this.pLabel.BackColor = System.Drawing.Color.Transparent;
-              this.pLabel.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-              this.pLabel.ForeColor = System.Drawing.Color.Gray;
-              this.pLabel.Location = new System.Drawing.Point(32, 206);
-              this.pLabel.Name = "pLabel";
-              this.pLabel.Size = new System.Drawing.Size(100, 20);
-              this.pLabel.TabIndex = 45;
-              this.pLabel.Text = "Port:";
-              this.pLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-              this.pLabel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.userLabel_MouseMove);
-              this.pLabel.MouseLeave += new System.EventHandler(this.userLabel_MouseLeave);
+              this.portCaptionLabel.Anchor = System.Windows.Forms.AnchorStyles.None;
+              this.portCaptionLabel.BackColor = System.Drawing.Color.Transparent;
+              this.portCaptionLabel.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+              this.portCaptionLabel.ForeColor = System.Drawing.Color.Gray;
+              this.portCaptionLabel.Location = new System.Drawing.Point(32, 206);
+              this.portCaptionLabel.Name = "portCaptionLabel";
+              this.portCaptionLabel.Size = new System.Drawing.Size(100, 20);
+              this.portCaptionLabel.TabIndex = 45;
+              this.portCaptionLabel.Text = "Port:";
+              this.portCaptionLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+              this.portCaptionLabel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.userLabel_MouseMove);
+              this.portCaptionLabel.MouseLeave += new System.EventHandler(this.userLabel_MouseLeave);
               // 
               // passLabel
               // 
@@ -354,38 +354,38 @@ namespace Selnodor.TangoDropBox {
               this.LogoPictureBox.TabIndex = 64;
               this.LogoPictureBox.TabStop = false;
               // 
-              // label7
+              // topLineLabel
               // 
-              this.label7.Anchor = System.Windows.Forms.AnchorStyles.Top;
-              this.label7.BackColor = System.Drawing.Color.Gray;
-              this.label7.Location = new System.Drawing.Point(-6, 86);
-              this.label7.Name = "label7";
-              this.label7.Size = new System.Drawing.Size(598, 1);
-              this.label7.TabIndex = 71;
+              this.topLineLabel.Anchor = System.Windows.Forms.AnchorStyles.Top;
+              this.topLineLabel.BackColor = System.Drawing.Color.Gray;
+              this.topLineLabel.Location = new System.Drawing.Point(-6, 86);
+              this.topLineLabel.Name = "topLineLabel";
+              this.topLineLabel.Size = new System.Drawing.Size(598, 1);
+              this.topLineLabel.TabIndex = 71;
               // 
-              // label8
+              // bottomLineLabel
               // 
-              this.label8.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-              this.label8.BackColor = System.Drawing.Color.Gray;
-              this.label8.Location = new System.Drawing.Point(-6, 304);
-              this.label8.Name = "label8";
-              this.label8.Size = new System.Drawing.Size(598, 1);
-              this.label8.TabIndex = 72;
+              this.bottomLineLabel.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
+              this.bottomLineLabel.BackColor = System.Drawing.Color.Gray;
+              this.bottomLineLabel.Location = new System.Drawing.Point(-6, 304);
+              this.bottomLineLabel.Name = "bottomLineLabel";
+              this.bottomLineLabel.Size = new System.Drawing.Size(598, 1);
+              this.bottomLineLabel.TabIndex = 72;
               // 
-              // label2
+              // lockedLabel
               // 
-              this.label2.Anchor = System.Windows.Forms.AnchorStyles.None;
-              this.label2.BackColor = System.Drawing.Color.Transparent;
-              this.label2.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-              this.label2.ForeColor = System.Drawing.Color.Gray;
-              this.label2.Location = new System.Drawing.Point(56, 264);
-              this.label2.Name = "label2";
-              this.label2.Size = new System.Drawing.Size(76, 20);
-              this.label2.TabIndex = 73;
-              this.label2.Text = "Locked:";
-              this.label2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-              this.label2.MouseMove += new System.Windows.Forms.MouseEventHandler(this.lockedCheckBox_MouseMove);
-              this.label2.MouseLeave += new System.EventHandler(this.lockedCheckBox_MouseLeave);
+              this.lockedLabel.Anchor = System.Windows.Forms.AnchorStyles.None;
+              this.lockedLabel.BackColor = System.Drawing.Color.Transparent;
+              this.lockedLabel.Font = new System.Drawing.Font("Arial", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+              this.lockedLabel.ForeColor = System.Drawing.Color.Gray;
+              this.lockedLabel.Location = new System.Drawing.Point(56, 264);
+              this.lockedLabel.Name = "lockedLabel";
+              this.lockedLabel.Size = new System.Drawing.Size(76, 20);
+              this.lockedLabel.TabIndex = 73;
+              this.lockedLabel.Text = "Locked:";
+              this.lockedLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+              this.lockedLabel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.lockedCheckBox_MouseMove);
+              this.lockedLabel.MouseLeave += new System.EventHandler(this.lockedCheckBox_MouseLeave);
               // 
               // NicknameLabel
               // 
@@ -488,42 +488,42 @@ namespace Selnodor.TangoDropBox {
               this.lockedCheckBox.MouseLeave += new System.EventHandler(this.lockedCheckBox_MouseLeave);
               this.lockedCheckBox.CheckedChanged += new System.EventHandler(this.lockedCheckBox_CheckedChanged);
               // 
-              // tangoExportButton1
+              // exportButton
               // 
-              this.tangoExportButton1.Active = false;
-              this.tangoExportButton1.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
-              this.tangoExportButton1.BackColor = System.Drawing.Color.Transparent;
-              this.tangoExportButton1.Location = new System.Drawing.Point(42, 332);
-              this.tangoExportButton1.Multi = false;
-              this.tangoExportButton1.Name = "tangoExportButton1";
-              this.tangoExportButton1.Size = new System.Drawing.Size(440, 67);
-              this.tangoExportButton1.TabIndex = 97;
-              this.tangoExportButton1.Title = "This button will be active when you select accounts to export";
-              this.tangoExportButton1.Load += new System.EventHandler(this.tangoExportButton1_Load);
-              this.tangoExportButton1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.tangoExportButton1_MouseUp);
-              this.tangoExportButton1.MouseEnter += new System.EventHandler(this.tangoExportButton1_MouseEnter);
-              this.tangoExportButton1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.tangoExportButton1_MouseMove);
-              this.tangoExportButton1.MouseLeave += new System.EventHandler(this.tangoExportButton1_MouseLeave);
+              this.exportButton.Active = false;
+              this.exportButton.Anchor = System.Windows.Forms.AnchorStyles.Bottom;
+              this.exportButton.BackColor = System.Drawing.Color.Transparent;
+              this.exportButton.Location = new System.Drawing.Point(42, 332);
+              this.exportButton.Multi = false;
+              this.exportButton.Name = "exportButton";
+              this.exportButton.Size = new System.Drawing.Size(440, 67);
+              this.exportButton.TabIndex = 97;
+              this.exportButton.Title = "This button will be active when you select accounts to export";
+              this.exportButton.Load += new System.EventHandler(this.exportButton_Load);
+              this.exportButton.MouseUp += new System.Windows.Forms.MouseEventHandler(this.exportButton_MouseUp);
+              this.exportButton.MouseEnter += new System.EventHandler(this.exportButton_MouseEnter);
+              this.exportButton.MouseMove += new System.Windows.Forms.MouseEventHandler(this.exportButton_MouseMove);
+              this.exportButton.MouseLeave += new System.EventHandler(this.exportButton_MouseLeave);
               // 
               // ExportView
               // 
               this.BackColor = System.Drawing.SystemColors.Control;
               this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
               this.Controls.Add(this.NicknameLabel);
-              this.Controls.Add(this.tangoExportButton1);
+              this.Controls.Add(this.exportButton);
               this.Controls.Add(this.lockedCheckBox);
               this.Controls.Add(this.FolderLabel);
               this.Controls.Add(this.PortLabel);
               this.Controls.Add(this.PasswordLabel);
               this.Controls.Add(this.UsernameLabel);
               this.Controls.Add(this.ServerLabel);
-              this.Controls.Add(this.label2);
-              this.Controls.Add(this.label8);
-              this.Controls.Add(this.label7);
+              this.Controls.Add(this.lockedLabel);
+              this.Controls.Add(this.bottomLineLabel);
+              this.Controls.Add(this.topLineLabel);
               this.Controls.Add(this.LogoPictureBox);
               this.Controls.Add(this.InfoLabel);
-              this.Controls.Add(this.label1);
-              this.Controls.Add(this.pLabel);
+              this.Controls.Add(this.folderPathLabel);
+              this.Controls.Add(this.portCaptionLabel);
               this.Controls.Add(this.passLabel);
               this.Controls.Add(this.userLabel);
               this.Controls.Add(this.addressLabel);
@@ -536,15 +536,15 @@ namespace Selnodor.TangoDropBox {
             private void NicknameLabel_Click(object sender, EventArgs e) {
             }
 
-            private void tangoExportButton1_Load(object sender, EventArgs e) {
+            private void exportButton_Load(object sender, EventArgs e) {
             
             }
 
-            private void tangoExportButton1_MouseUp(object sender, MouseEventArgs e) {
+            private void exportButton_MouseUp(object sender, MouseEventArgs e) {
               // Users who are not Pro always get the upgrade dialog, whether or not any accounts
               // are selected.
               if (Registrar.IsPro) {
-                if(tangoExportButton1.Active) {
+                if(exportButton.Active) {
                   SaveFileDialog sfd = new SaveFileDialog();
                   sfd.AddExtension = true;
                   sfd.DefaultExt = ".dropbox";
@@ -584,7 +584,7 @@ namespace Selnodor.TangoDropBox {
               // Hiding only deactivates the button. The selection is kept, and the next
               // AddExportAccount reactivates the button.
               if(!Visible) {
-                tangoExportButton1.Active = false;
+                exportButton.Active = false;
               }
             }
 
@@ -613,9 +613,9 @@ namespace Selnodor.TangoDropBox {
               }
             }
 
-            private void tangoExportButton1_MouseEnter(object sender, EventArgs e) {
-              if(tangoExportButton1.Active) { tangoExportButton1.Cursor = Cursors.Hand; }
-              else { tangoExportButton1.Cursor = Cursors.Default; }
+            private void exportButton_MouseEnter(object sender, EventArgs e) {
+              if(exportButton.Active) { exportButton.Cursor = Cursors.Hand; }
+              else { exportButton.Cursor = Cursors.Default; }
             }
 
             private void userLabel_MouseLeave(object sender, EventArgs e) {
@@ -633,11 +633,11 @@ namespace Selnodor.TangoDropBox {
               InfoText="Locked accounts will not display any account information when imported. All exported account information is encrypted.";
             }
 
-            private void tangoExportButton1_MouseLeave(object sender, EventArgs e) {
+            private void exportButton_MouseLeave(object sender, EventArgs e) {
               InfoText="";
             }
 
-            private void tangoExportButton1_MouseMove(object sender, MouseEventArgs e) {
+            private void exportButton_MouseMove(object sender, MouseEventArgs e) {
               InfoText="Click here to export selected accounts.";
             }
 

@@ -52,7 +52,7 @@ namespace Selnodor.TangoDropBox.Tests
 			TangoAccountsView list = ProgramHelpers.Field<TangoAccountsView>(dialog, "accountsView");
 			foreach(Control cell in ProgramHelpers.Field<TangoAccountsInnerView>(list, "view").Controls)
 				ProgramHelpers.Call(cell, "OnClick", EventArgs.Empty);
-			Control exportButton = ProgramHelpers.Field<Control>(dialog.ExportView, "tangoExportButton1");
+			Control exportButton = ProgramHelpers.Field<Control>(dialog.ExportView, "exportButton");
 			ProgramHelpers.AnswerDialogs(delegate
 			{
 				ProgramHelpers.Call(exportButton, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
