@@ -133,7 +133,7 @@ namespace Selnodor.TangoDropBox
 		public void DeselectCells()
 		{
 			editingNickname = null;
-			accountsView.DeslectCells();
+			accountsView.DeselectCells();
 		}
 
 		/// <summary>
@@ -141,7 +141,7 @@ namespace Selnodor.TangoDropBox
 		/// </summary>
 		public void SelectAccountsViewCell(string nickname)
 		{
-			accountsView.DeslectCells();
+			accountsView.DeselectCells();
 			accountsView.SelectCell(nickname);
 			editingNickname = nickname;
 		}

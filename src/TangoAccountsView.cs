@@ -62,7 +62,7 @@ namespace Selnodor.TangoDropBox
 		{
 			view.SelectCell(name);
 		}
-		public void DeslectCells()
+		public void DeselectCells()
 		{
 			view.Deselect();
 		}
@@ -88,8 +88,8 @@ namespace Selnodor.TangoDropBox
 			// allow the copy.
 			if (e.Data.GetDataPresent(DataFormats.FileDrop))
 			{
-				string [] s = (string [])e.Data.GetData(DataFormats.FileDrop, false);
-				foreach (string file in s)
+				string [] files = (string [])e.Data.GetData(DataFormats.FileDrop, false);
+				foreach (string file in files)
 					if (file.IndexOf(".dropbox") > -1)
 					{
 						e.Effect = DragDropEffects.Copy;
@@ -104,8 +104,8 @@ namespace Selnodor.TangoDropBox
 		{
 			if (e.Data.GetDataPresent(DataFormats.FileDrop))
 			{
-				string [] s = (string [])e.Data.GetData(DataFormats.FileDrop, false);
-				foreach (string file in s)
+				string [] files = (string [])e.Data.GetData(DataFormats.FileDrop, false);
+				foreach (string file in files)
 					if (file.IndexOf(".dropbox") > -1)
 					{
 						e.Effect = DragDropEffects.Copy;
@@ -121,26 +121,26 @@ namespace Selnodor.TangoDropBox
 		{
 			if (e.Data.GetDataPresent(DataFormats.FileDrop))
 			{
-				string [] s = (string [])e.Data.GetData(DataFormats.FileDrop, false);
-				bool flagvalue = true;
+				string [] files = (string [])e.Data.GetData(DataFormats.FileDrop, false);
+				bool noneFailed = true;
 				bool success = true;
 				int count = 0;
 				// Once any import fails, success stays false even if later files import.
-				foreach (string file in s)
+				foreach (string file in files)
 					if (file.IndexOf(".dropbox") > -1)
 					{
 						count++;
 						string firstAccount;
 						if (AccountDialog.MainForm.ImportAccounts(file, out firstAccount))
 						{
-							if (flagvalue)
+							if (noneFailed)
 								success = true;
 						}
 						else
 						{
-							if (flagvalue)
+							if (noneFailed)
 							{
-								flagvalue = false;
+								noneFailed = false;
 								success = false;
 							}
 						}

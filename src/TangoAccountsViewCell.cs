@@ -106,14 +106,14 @@ namespace Selnodor.TangoDropBox
 			DrawItemBackground(g);
 			
 			// Text color: White when selected, Black when enabled, Gray otherwise.
-			SolidBrush whiteBrush;
+			SolidBrush textBrush;
 			// Selected text is white to match the white padlock drawn on the selected background.
 			if (selected)
-				whiteBrush = new SolidBrush(Color.White);
+				textBrush = new SolidBrush(Color.White);
 			else if (this.Enabled)
-				whiteBrush = new SolidBrush(Color.Black);
+				textBrush = new SolidBrush(Color.Black);
 			else
-				whiteBrush = new SolidBrush(Color.Gray);
+				textBrush = new SolidBrush(Color.Gray);
 			
 			// Draw Lock if account is set to locked.
 			if (locked)
@@ -146,8 +146,8 @@ namespace Selnodor.TangoDropBox
 			stringFormat.Trimming = StringTrimming.EllipsisCharacter;
 			// EllipsisCharacter trims text that overflows textRect, which is why the full name
 			// goes in the tooltip.
-			g.DrawString(nickname, NameFont, whiteBrush, textRect, stringFormat);
-			whiteBrush.Dispose();
+			g.DrawString(nickname, NameFont, textBrush, textRect, stringFormat);
+			textBrush.Dispose();
 			stringFormat.Dispose();
 		}
 		
