@@ -275,7 +275,7 @@ namespace Selnodor.TangoDropBox
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Proxy Setup";
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.TangoInfoDialog_Load);
+            this.Load += new System.EventHandler(this.TangoProxyDialog_Load);
             this.ResumeLayout(false);
         }
 
@@ -295,7 +295,7 @@ namespace Selnodor.TangoDropBox
         {
             // The checks run only when the proxy is enabled, so a disabled proxy can be saved with
             // an empty address or a zero port.
-            if (EnabledCheckBox.Checked == true)
+            if (EnabledCheckBox.Checked)
             {
                 if (Address == "")
                 {
@@ -320,7 +320,7 @@ namespace Selnodor.TangoDropBox
             this.Close();
         }
 
-        private void TangoInfoDialog_Load(object sender, System.EventArgs e)
+        private void TangoProxyDialog_Load(object sender, System.EventArgs e)
         {
             // Buttons are placed at Load, replacing the designer locations. With a 582x200 client
             // area and 75x23 buttons, OK lands at (416, 169) and Cancel at (499, 169).
@@ -329,14 +329,11 @@ namespace Selnodor.TangoDropBox
 
         private void CalculateButtonLocations()
         {
-            checked
-                {
-                    int x = base.ClientRectangle.Width - 8 - 8 - OK.Width * 2;
-                    int y = base.ClientRectangle.Height - 8 - OK.Height;
-                    OK.Location = new Point(x, y);
-                    x = base.ClientRectangle.Width - 8 - Cancel.Width;
-                    Cancel.Location = new Point(x, y);
-                }
+            int x = this.ClientRectangle.Width - 8 - 8 - OK.Width * 2;
+            int y = this.ClientRectangle.Height - 8 - OK.Height;
+            OK.Location = new Point(x, y);
+            x = this.ClientRectangle.Width - 8 - Cancel.Width;
+            Cancel.Location = new Point(x, y);
         }
 
         /// <summary>
@@ -345,7 +342,7 @@ namespace Selnodor.TangoDropBox
         /// </summary>
         private void EnabledCheckBox_CheckedChanged(object sender, System.EventArgs e)
         {
-            if (EnabledCheckBox.Checked == true)
+            if (EnabledCheckBox.Checked)
             {
                 EnabledLabel.ForeColor = Color.Black;
                 address.Enabled = true;
