@@ -62,10 +62,10 @@ namespace Selnodor.TangoDropBox
 			filePathXML = System.Windows.Forms.Application.LocalUserAppDataPath + ACCTS_FILE_NAME_XML;
 
 			//Load this file into memory
-			string tmp;
+			string firstAccount;
 			// import is false here, so this reads the saved file. LoadAccountsXML falls back to an
 			// empty set, so accounts is not null afterwards.
-			Load(out tmp);
+			Load(out firstAccount);
 		}
 		#endregion
 		#region Methods
@@ -85,9 +85,9 @@ namespace Selnodor.TangoDropBox
 		/// </summary>
 		public bool AccountNickExists(string nickname)
 		{
-			foreach (TangoDropBoxAccount tdba in Accounts)
+			foreach (TangoDropBoxAccount account in Accounts)
 			{
-				if (tdba.Nickname == nickname)
+				if (account.Nickname == nickname)
 				{
 					return true;
 				}
@@ -137,7 +137,7 @@ namespace Selnodor.TangoDropBox
 		public bool Load(out string firstAccount)
 		{			
 			firstAccount = "";
-			bool flagvalue = true;
+			bool isFirst = true;
 			if (import)
 			{
 				try
@@ -145,17 +145,17 @@ namespace Selnodor.TangoDropBox
 					TangoDropBoxAccounts accts = (TangoDropBoxAccounts) LoadAccountsXML(this.importPathXML);
 					if (accts.Accounts.Count == 0)
 						return false;
-					TangoDropBoxAccount tdba;
+					TangoDropBoxAccount existing;
 					foreach (TangoDropBoxAccount acct in accts.Accounts)
 					{
-						tdba = GetAccount(acct.Nickname);
-						if (tdba == null)
+						existing = GetAccount(acct.Nickname);
+						if (existing == null)
 						{
 							AddAccount(acct);
-							if (flagvalue)
+							if (isFirst)
 							{
 								firstAccount = acct.Nickname;
-								flagvalue = false;
+								isFirst = false;
 							}
 						}
 						else
@@ -172,10 +172,10 @@ namespace Selnodor.TangoDropBox
 								acct.Nickname += i;
 							}
 							AddAccount(acct);
-							if (flagvalue)
+							if (isFirst)
 							{
 								firstAccount = acct.Nickname;
-								flagvalue = false;
+								isFirst = false;
 							}
 						}
 					}

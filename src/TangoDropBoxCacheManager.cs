@@ -41,30 +41,30 @@ namespace Selnodor.TangoDropBox
             try
             {
                 TextReader reader = new StreamReader(path);
-                XmlSerializer x = new XmlSerializer(typeof(TangoDropBoxCache));
-                TangoDropBoxCache c1 = (TangoDropBoxCache)x.Deserialize(reader);
+                XmlSerializer serializer = new XmlSerializer(typeof(TangoDropBoxCache));
+                TangoDropBoxCache loaded = (TangoDropBoxCache)serializer.Deserialize(reader);
                 reader.Close();
-                return c1;
+                return loaded;
             }
             catch (Exception)
             {
                 try
                 {
                     TextReader reader = new StreamReader(path.Replace("3.0.0.0", "2.0.0.0"));
-                    XmlSerializer x = new XmlSerializer(typeof(TangoDropBoxCache));
-                    TangoDropBoxCache c1 = (TangoDropBoxCache)x.Deserialize(reader);
+                    XmlSerializer serializer = new XmlSerializer(typeof(TangoDropBoxCache));
+                    TangoDropBoxCache loaded = (TangoDropBoxCache)serializer.Deserialize(reader);
                     reader.Close();
-                    return c1;
+                    return loaded;
                 }
                 catch (Exception)
                 {
                     try
                     {
                         TextReader reader = new StreamReader(path.Replace("3.0.0.0", "1.0.0.0"));
-                        XmlSerializer x = new XmlSerializer(typeof(TangoDropBoxCache));
-                        TangoDropBoxCache c1 = (TangoDropBoxCache)x.Deserialize(reader);
+                        XmlSerializer serializer = new XmlSerializer(typeof(TangoDropBoxCache));
+                        TangoDropBoxCache loaded = (TangoDropBoxCache)serializer.Deserialize(reader);
                         reader.Close();
-                        return c1;
+                        return loaded;
                     }
                     catch (Exception)
                     {
@@ -85,9 +85,9 @@ namespace Selnodor.TangoDropBox
         {
             try
             {
-                XmlSerializer x = new XmlSerializer(typeof(TangoDropBoxCache));
+                XmlSerializer serializer = new XmlSerializer(typeof(TangoDropBoxCache));
                 TextWriter writer = new StreamWriter(path);
-                x.Serialize(writer, o);
+                serializer.Serialize(writer, o);
                 writer.Close();
                 return true;
             }
