@@ -39,8 +39,8 @@ namespace Selnodor.TangoDropBox
 		private MenuItem overwriteMenuItem;
 		private MenuItem askMenuItem;
 		private MenuItem transferResumeMenuItem;
-		private MenuItem _accountMenutItem;
-		private MenuItem menuItem6;
+		private MenuItem _changeAccountMenuItem;
+		private MenuItem emptyBoxMenuItem;
 		private MenuItem orangeMenuItem;
 		private MenuItem hotPinkMenuItem;
 		private MenuItem blackMenuItem;
@@ -131,8 +131,8 @@ namespace Selnodor.TangoDropBox
 			this.cancelMenuItem = new System.Windows.Forms.MenuItem();
 			this.cancelSeparator = new System.Windows.Forms.MenuItem();
 			this._manageMenuItem = new System.Windows.Forms.MenuItem();
-			this._accountMenutItem = new System.Windows.Forms.MenuItem();
-			this.menuItem6 = new System.Windows.Forms.MenuItem();
+			this._changeAccountMenuItem = new System.Windows.Forms.MenuItem();
+			this.emptyBoxMenuItem = new System.Windows.Forms.MenuItem();
 			this.menuItem3 = new System.Windows.Forms.MenuItem();
 			this.colorMenuItem = new System.Windows.Forms.MenuItem();
 			this.randomColorMenuItem = new System.Windows.Forms.MenuItem();
@@ -196,8 +196,8 @@ namespace Selnodor.TangoDropBox
 																						 this.cancelMenuItem,
 																						 this.cancelSeparator,
 																						 this._manageMenuItem,
-																						 this._accountMenutItem,
-																						 this.menuItem6,
+																						 this._changeAccountMenuItem,
+																						 this.emptyBoxMenuItem,
 																						 this.menuItem3,
 																						 this.colorMenuItem,
 																						 this.transferModeMenuItem,
@@ -239,16 +239,16 @@ namespace Selnodor.TangoDropBox
 			this._manageMenuItem.Text = "Manage Accounts/Preferences";
 			this._manageMenuItem.Click += new System.EventHandler(this._manageMenuItem_Click);
 			// 
-			// _accountMenutItem
+			// _changeAccountMenuItem
 			// 
-			this._accountMenutItem.Index = 6;
-			this._accountMenutItem.Text = "Change This Account";
+			this._changeAccountMenuItem.Index = 6;
+			this._changeAccountMenuItem.Text = "Change This Account";
 			// 
-			// menuItem6
+			// emptyBoxMenuItem
 			// 
-			this.menuItem6.Index = 7;
-			this.menuItem6.Text = "Create Empty Box";
-			this.menuItem6.Click += new System.EventHandler(this.menuItem6_Click);
+			this.emptyBoxMenuItem.Index = 7;
+			this.emptyBoxMenuItem.Text = "Create Empty Box";
+			this.emptyBoxMenuItem.Click += new System.EventHandler(this.emptyBoxMenuItem_Click);
 			// 
 			// menuItem3
 			// 
@@ -1013,7 +1013,7 @@ namespace Selnodor.TangoDropBox
 			// Centres the square picture in the host form's client width. With the designer width
 			// of 158 and Size 128, this gives (158-128)/2+2 = 17.
 			int xDiff=(this.ClientRectangle.Width-(this.mainForm.PreferencesManager.Preferences.Size))/2+2;
-			int yDiff=System.Convert.ToInt32(this._progressLabel.Location.Y-(this.mainForm.PreferencesManager.Preferences.Size)-(TangoDropBox.BOX_LABEL_BUFFER)-(otherDiff));
+			int yDiff=this._progressLabel.Location.Y-(this.mainForm.PreferencesManager.Preferences.Size)-(TangoDropBox.BOX_LABEL_BUFFER)-(otherDiff);
 			this._boxForm.Location=new Point(this.Location.X+xDiff, this.Location.Y+yDiff);
 			// The lock overlay always takes the box's exact position so that it covers it.
 			this._lockForm.Location=this._boxForm.Location;
@@ -1917,7 +1917,7 @@ namespace Selnodor.TangoDropBox
 		
 		}
 
-		private void menuItem6_Click(object sender, EventArgs e)
+		private void emptyBoxMenuItem_Click(object sender, EventArgs e)
 		{
 			// Only Pro builds can add another box. Other builds show the upgrade dialog instead.
 			if (Registrar.IsPro)

@@ -65,7 +65,7 @@ namespace Selnodor.TangoDropBox
 		/// </summary>
 		static DropBoxAdLoader adLoader = new DropBoxAdLoader();
 		private TangoSounds sounds = new TangoSounds();
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem emptyBoxMenuItem;
 		private System.Windows.Forms.MenuItem menuItem3;
 		private System.Windows.Forms.MenuItem menuItem4;
 		private System.Windows.Forms.MenuItem menuItem5;
@@ -135,7 +135,7 @@ namespace Selnodor.TangoDropBox
 			menuItem6 = new System.Windows.Forms.MenuItem();
 			manageMenuItem = new System.Windows.Forms.MenuItem();
 			newDropBoxMenuItem = new System.Windows.Forms.MenuItem();
-			menuItem2 = new System.Windows.Forms.MenuItem();
+			emptyBoxMenuItem = new System.Windows.Forms.MenuItem();
 			menuItem3 = new System.Windows.Forms.MenuItem();
 			menuItem5 = new System.Windows.Forms.MenuItem();
 			hideAllMenuItem = new System.Windows.Forms.MenuItem();
@@ -201,16 +201,16 @@ namespace Selnodor.TangoDropBox
 			// 
 			this.newDropBoxMenuItem.Index = 4;
 			this.newDropBoxMenuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																								this.menuItem2,
+																								this.emptyBoxMenuItem,
 																								this.menuItem3});
 			this.newDropBoxMenuItem.Text = "Create New DropBox";
 			this.newDropBoxMenuItem.Click += new System.EventHandler(this.newDropBoxMenuItem_Click);
 			// 
-			// menuItem2
+			// emptyBoxMenuItem
 			// 
-			this.menuItem2.Index = 0;
-			this.menuItem2.Text = "Empty Box";
-			this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
+			this.emptyBoxMenuItem.Index = 0;
+			this.emptyBoxMenuItem.Text = "Empty Box";
+			this.emptyBoxMenuItem.Click += new System.EventHandler(this.emptyBoxMenuItem_Click);
 			// 
 			// menuItem3
 			// 
@@ -866,7 +866,7 @@ namespace Selnodor.TangoDropBox
 
 			int counter							= 0;
 			MenuItem emptyMenuItem = new MenuItem("Empty Box");
-			emptyMenuItem.Click += new System.EventHandler(this.menuItem2_Click);
+			emptyMenuItem.Click += new System.EventHandler(this.emptyBoxMenuItem_Click);
 			// The fixed entries take indexes 0 and 1, and accounts follow from index 2 in the
 			// order of AccountManager.Accounts.
 			newDropBoxMenuItem.MenuItems.Add(counter++, emptyMenuItem);
@@ -1122,7 +1122,7 @@ namespace Selnodor.TangoDropBox
 		/// This handles the designer's Empty Box item, which is replaced the first time the menu
 		/// pops up.
 		/// </summary>
-		private void menuItem2_Click(object sender, EventArgs e)
+		private void emptyBoxMenuItem_Click(object sender, EventArgs e)
 		{
 			if (Registrar.IsPro == true)
 			{
