@@ -67,7 +67,7 @@ namespace Selnodor.TangoDropBox
                 rect.X = centerX;
                 // Text starts 2 pixels past the 16-pixel icon; with centerX 40 the name is drawn
                 // at x 58.
-                Point point = new Point(rect.X + rect.Width + 2, TEXT_TOP_BUFFER);
+                Point point = new Point(rect.X + rect.Width + ICON_RIGHT_BUFFER, TEXT_TOP_BUFFER);
                 g.DrawImage(folderIcon, rect);
                 g.DrawString(folderName, font, brush, point);
                 // Clears the tooltip set by an earlier paint with a longer name, so a name that
@@ -77,7 +77,7 @@ namespace Selnodor.TangoDropBox
             else
             {
                 rect.X = ICON_LEFT_BUFFER;
-                Point point = new Point(rect.X + rect.Width + 2, TEXT_TOP_BUFFER);
+                Point point = new Point(rect.X + rect.Width + ICON_RIGHT_BUFFER, TEXT_TOP_BUFFER);
                 g.DrawImage(folderIcon, rect);
                 g.DrawString(folderName, font, brush, point);
                 toolTip.SetToolTip(this, folderName);

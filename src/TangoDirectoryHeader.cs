@@ -54,7 +54,7 @@ namespace Selnodor.TangoDropBox
             Brush foreground = new SolidBrush(Color.Black);
 
             Rectangle imageBounds = new Rectangle(0, ICON_TOP_BUFFER, 16, 16);
-            Point textBounds;
+            Point textLocation;
 
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
 
@@ -74,11 +74,11 @@ namespace Selnodor.TangoDropBox
                     iconx = ICON_LEFT_BUFFER;
 
                 imageBounds.X = iconx;
-                textBounds = new Point(imageBounds.X + imageBounds.Width + ICON_RIGHT_BUFFER, TEXT_TOP_BUFFER);
+                textLocation = new Point(imageBounds.X + imageBounds.Width + ICON_RIGHT_BUFFER, TEXT_TOP_BUFFER);
 
                 g.DrawImage(folderIcon, imageBounds);
 
-                g.DrawString(folderName, font, foreground, textBounds);
+                g.DrawString(folderName, font, foreground, textLocation);
                 // Paint runs after every rename, so a tooltip left over from an earlier long name
                 // is cleared here.
                 toolTip.RemoveAll();
@@ -88,11 +88,11 @@ namespace Selnodor.TangoDropBox
                 int iconx = ICON_LEFT_BUFFER;
                       
                 imageBounds.X = iconx;
-                textBounds = new Point(imageBounds.X + imageBounds.Width + ICON_RIGHT_BUFFER, TEXT_TOP_BUFFER);
+                textLocation = new Point(imageBounds.X + imageBounds.Width + ICON_RIGHT_BUFFER, TEXT_TOP_BUFFER);
 
                 g.DrawImage(folderIcon, imageBounds);
 
-                g.DrawString(folderName, font, foreground, textBounds);
+                g.DrawString(folderName, font, foreground, textLocation);
                 // The drawn text runs past the right edge here, so the tooltip carries the full
                 // name.
                 toolTip.SetToolTip(this, folderName);
@@ -102,22 +102,22 @@ namespace Selnodor.TangoDropBox
 
         private void DrawBackground(Graphics g)
         {
-            Rectangle r1 = new Rectangle(0, 0, ENDCAP_WIDTH, ENDCAP_HEIGHT);
+            Rectangle leftRect = new Rectangle(0, 0, ENDCAP_WIDTH, ENDCAP_HEIGHT);
 
-            int xraux = this.Width - ENDCAP_WIDTH;
+            int rightX = this.Width - ENDCAP_WIDTH;
 
-            Rectangle r2 = new Rectangle(xraux, 0, ENDCAP_WIDTH, ENDCAP_HEIGHT);
+            Rectangle rightRect = new Rectangle(rightX, 0, ENDCAP_WIDTH, ENDCAP_HEIGHT);
 
-            g.DrawImage(leftEndCap, r1);
-            g.DrawImage(rightEndCap, r2);
+            g.DrawImage(leftEndCap, leftRect);
+            g.DrawImage(rightEndCap, rightRect);
 
-            int x = ENDCAP_WIDTH;
-            int w = this.Width - (ENDCAP_WIDTH * 2);
+            int middleX = ENDCAP_WIDTH;
+            int middleWidth = this.Width - (ENDCAP_WIDTH * 2);
 
-            TextureBrush tb = new TextureBrush(middle);
+            TextureBrush brush = new TextureBrush(middle);
 
-            g.FillRectangle(tb, x, 0, w, ENDCAP_HEIGHT);
-            tb.Dispose();
+            g.FillRectangle(brush, middleX, 0, middleWidth, ENDCAP_HEIGHT);
+            brush.Dispose();
         }
 
         public string FolderName
