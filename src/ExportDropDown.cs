@@ -31,8 +31,8 @@ namespace Selnodor.TangoDropBox
 			this.Font = this.font;
 			this.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.DrawMode = DrawMode.OwnerDrawFixed;
-			this.DrawItem += new DrawItemEventHandler(TangoLocalAddressBox_DrawItem);
-			this.DropDown += new EventHandler(TangoLocalAddressBox_DropDown);
+			this.DrawItem += new DrawItemEventHandler(ExportDropDown_DrawItem);
+			this.DropDown += new EventHandler(ExportDropDown_DropDown);
 			this.ItemHeight = ITEM_HEIGHT;
 			this.DropDownWidth = ITEM_WIDTH;
 			this.Width = ITEM_WIDTH;
@@ -42,7 +42,7 @@ namespace Selnodor.TangoDropBox
 			this.SelectedIndexChanged+=new EventHandler(ExportDropDown_SelectedIndexChanged);
 		}
 
-		private void TangoLocalAddressBox_DrawItem(object sender, DrawItemEventArgs e)
+		private void ExportDropDown_DrawItem(object sender, DrawItemEventArgs e)
 		{ 
 			Graphics g = e.Graphics;
 			Brush brush;
@@ -110,7 +110,7 @@ namespace Selnodor.TangoDropBox
 			return 0;
 		}
 
-		private void TangoLocalAddressBox_DropDown(object sender, EventArgs e)
+		private void ExportDropDown_DropDown(object sender, EventArgs e)
 		{
 			this.Size = new Size(this.Width, ITEM_HEIGHT*Items.Count);
 			this.dropped=true;
