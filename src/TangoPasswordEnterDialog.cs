@@ -110,7 +110,7 @@ namespace Selnodor.TangoDropBox
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Enter Password";
 			this.TopMost = true;
-			this.Load += new System.EventHandler(this.TangoMasterPasswordEnterDialog_Load);
+			this.Load += new System.EventHandler(this.AlignButtons_Load);
 			this.ResumeLayout(false);
 
 		}
@@ -120,7 +120,7 @@ namespace Selnodor.TangoDropBox
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void TangoMasterPasswordEnterDialog_Load(object sender, EventArgs e)
+		private void AlignButtons_Load(object sender, EventArgs e)
 		{
 			CalculateButtonLocations();
 		}
